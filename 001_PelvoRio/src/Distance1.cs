@@ -1,0 +1,11 @@
+namespace PelvoRio
+{
+    /// <summary>
+    /// Text is ready to show; value is the whole-number amount to compute with.
+    /// </summary>
+    public class Distance1
+    {
+        public string text { get; set; }
+        public int value { get; set; }
+    }
+}

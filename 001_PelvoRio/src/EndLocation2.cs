@@ -1,0 +1,11 @@
+namespace PelvoRio
+{
+    /// <summary>
+    /// Same shape as EndLocation, but a separate type; lat and lng are decimal degrees.
+    /// </summary>
+    public class EndLocation2
+    {
+        public double lat { get; set; }
+        public double lng { get; set; }
+    }
+}

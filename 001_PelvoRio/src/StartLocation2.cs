@@ -1,0 +1,11 @@
+namespace PelvoRio
+{
+    /// <summary>
+    /// Same shape as StartLocation, but a separate type; both default to 0,0.
+    /// </summary>
+    public class StartLocation2
+    {
+        public double lat { get; set; }
+        public double lng { get; set; }
+    }
+}
