@@ -1,5 +1,4 @@
 using PelvoRio.Interface;
-using PelvoRio.Model;
 using System.Security.Cryptography;
 using priroVel.Forms.Network;
 using priroVel.Forms.Pages;
@@ -10,10 +9,7 @@ using TK.CustomMap.Api.Google;
 using TK.CustomMap;
 using TK.CustomMap.Models;
 using TK.CustomMap.Overlays;
-using PelvoRio.Models;
-using PelvoRio.ViewModels;
 using Acr.UserDialogs;
-using priroVel.Forms.Renderers;
 using System;
 
 

@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using Acr.UserDialogs;
-using PelvoRio.Local;
-using PelvoRio.Models;
 using priroVel.Forms.Network;
 using Xamarin.Forms;
 
@@ -61,7 +59,7 @@ namespace PelvoRio
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected override void OnPropertyChanged(string propertyName)
+        protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             if ( PropertyChanged != null)
             {

@@ -72,7 +72,7 @@ namespace PelvoRio
         /// <summary>
         /// The content is sent as given; the caller builds the body and its media type.
         /// </summary>
-        public static HttpResponseMessage PostData(string query, StringContent content)
+        public static HttpResponseMessage PostData(string query, HttpContent content)
         {
             try
             {

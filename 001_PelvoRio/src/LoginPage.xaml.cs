@@ -6,7 +6,7 @@ using priroVel.Forms.Pages;
 using PelvoRio.Interface;
 
 namespace PelvoRio {
-	public partial class LoginPage : CustomPage {
+	public partial class LoginPage : priroVel.Forms.Pages.CustomPage {
 
 		public LoginPage() {
 			InitializeComponent();

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using PelvoRio.Models;
-using PelvoRio.Services;
 using TK.CustomMap;
 using TK.CustomMap.Overlays;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using PelvoRio.Custom_UI.Design;
 using PelvoRio.Interface;
-using PelvoRio.ViewModel;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,7 +7,6 @@ namespace PelvoRio
     /// <summary>
     /// Class to Implement profile Details logic
     /// </summary>
-    [XamlFilePath("Pages/Register/ProfileDetailsReg.xaml")]
     public partial class ProfileDetailsReg : ContentView
     {
         /// <summary>
@@ -17,6 +14,8 @@ namespace PelvoRio
         /// </summary>
         public ProfileDetailsReg()
         {
+            // Builds the profile step declared in the paired XAML; its bindings come from the host
+            // page.
             InitializeComponent();
         }
 

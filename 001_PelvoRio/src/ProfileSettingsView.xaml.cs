@@ -1,4 +1,3 @@
-using PelvoRio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

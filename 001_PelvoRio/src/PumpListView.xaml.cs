@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PelvoRio.Constant;
 using priroVel.Forms.Layout;
 using priroVel.Forms.Network;
 using Newtonsoft.Json;

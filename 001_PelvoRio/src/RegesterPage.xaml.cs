@@ -5,7 +5,7 @@ using Xamarin.Forms;
 
 namespace PelvoRio
 {
-    public partial class RegesterPage : CustomPage
+    public partial class RegesterPage : priroVel.Forms.Pages.CustomPage
     {
         public RegesterPage()
         {

@@ -1,16 +1,11 @@
 using System;
-using priroVel.Forms.Functional;
 using priroVel.Forms.Layout;
-using priroVel.Forms.Mvvm;
-using priroVel.Forms.Services;
-using priroVel.Forms.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace PelvoRio
 {
-    [XamlFilePathAttribute("Views/SettingandProfile/SettingsView.xaml")]
 
     public partial class SettingsView : NavigatingContentView
     {

@@ -194,6 +194,7 @@ namespace PelvoRio
             }
             else
             {             
+                CurrentUser = new UserInformation { UserName = PelvoRioSettings.GeneralSettingsKey, Password = PelvoRioSettings.GeneralSettingsValue };
                 await LoginClicked();
             }
         }

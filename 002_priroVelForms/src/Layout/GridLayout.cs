@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace priroVel.Forms.Layout
 {
-    [XamlFilePath("Layout/GridLayout/GridLayout.xaml")]
     public partial class GridLayout : Grid
     {
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;

@@ -1,0 +1,11 @@
+namespace PelvoRio
+{
+    /// <summary>
+    /// Which contact form is sent.
+    /// </summary>
+    public enum ContactUsViewEnum
+    {
+        ReportAppIssue,
+        EnquiryByFuelCard
+    }
+}

@@ -1,0 +1,8 @@
+namespace priroVel.Forms.Pages
+{
+    public enum ToastLength
+    {
+        Short,
+        Long
+    }
+}

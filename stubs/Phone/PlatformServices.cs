@@ -1,0 +1,68 @@
+// Stand-in for the phone's Xamarin.Forms platform (Android): runs main-thread work at once, records opened links.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PelvoRio.Phone
+{
+    class PlatformServices : IPlatformServices
+    {
+        public bool IsInvokeRequired => false;
+        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+        public string RuntimePlatform => Device.Android;
+
+        public void BeginInvokeOnMainThread(Action action) => action();
+        public Ticker CreateTicker() => new PhoneTicker();
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        public string GetHash(string input) => GetMD5Hash(input);
+        public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input)));
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size == NamedSize.Large ? 22 : size == NamedSize.Small ? 12 : 14;
+        public Color GetNamedColor(string name) => Color.Default;
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Task.FromResult<Stream>(new MemoryStream());
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public void OpenUriAction(Uri uri) => Phone.Record(Phone.OpenedUris, "open", uri.ToString());
+        public void QuitApplication() => Phone.Record(Phone.Alerts, "quit", "application quit");
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
+
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Task.Run(async () =>
+            {
+                do
+                {
+                    await Task.Delay(interval);
+                }
+                while (callback());
+            });
+        }
+
+        class PhoneTicker : Ticker
+        {
+            protected override void EnableTimer()
+            {
+            }
+
+            protected override void DisableTimer()
+            {
+            }
+        }
+    }
+
+    class DeviceInfoStandIn : DeviceInfo
+    {
+        public override Size PixelScreenSize => new Size(1080, 1920);
+        public override Size ScaledScreenSize => new Size(360, 640);
+        public override double ScalingFactor => 3;
+    }
+
+    class SystemResources : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+}
