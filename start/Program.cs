@@ -3,13 +3,13 @@
 using System;
 using System.Linq;
 using System.Threading;
-using PelvoRio.Phone;
+using StandInPhone;
 using Xamarin.Forms;
 
 Phone.Init();
 var app = new PelvoRio.App();
 Phone.Start(app);
-Thread.Sleep(1500);
+Phone.PumpUntil(() => false, 1500);
 
 var shown = Phone.TopPage();
 var path = shown.GetType().Name;

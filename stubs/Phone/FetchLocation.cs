@@ -4,8 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using PelvoRio;
 
-namespace PelvoRio.Phone
+namespace StandInPhone
 {
     class FetchLocation : IFetchLocation
     {

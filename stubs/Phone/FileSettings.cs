@@ -4,7 +4,7 @@ using System.IO;
 using Newtonsoft.Json;
 using Plugin.Settings.Abstractions;
 
-namespace PelvoRio.Phone
+namespace StandInPhone
 {
     class FileSettings : ISettings
     {

@@ -5,13 +5,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using PelvoRio;
+using PelvoRio.Geolocator;
 using PelvoRio.Interface;
 using priroVel.Forms.Network;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace PelvoRio.Phone
+namespace StandInPhone
 {
     public static class Phone
     {
@@ -28,6 +30,26 @@ namespace PelvoRio.Phone
         public static int AppLeft { get; private set; }
 
         static readonly object subscriber = new object();
+        internal static MainThread MainThread { get; private set; }
+
+        /// <summary>Runs the work posted to the main thread until the condition holds; false on timeout.</summary>
+        public static bool PumpUntil(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (true)
+            {
+                MainThread.Pump();
+                if (condition())
+                {
+                    return true;
+                }
+                if (watch.ElapsedMilliseconds > timeoutMs)
+                {
+                    return false;
+                }
+                System.Threading.Thread.Sleep(10);
+            }
+        }
 
         public static void Init()
         {
@@ -38,6 +60,8 @@ namespace PelvoRio.Phone
                 Home = Path.Combine(Path.GetTempPath(), "pelvorio-phone");
             }
             Directory.CreateDirectory(Home);
+            MainThread = new MainThread();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(MainThread);
             Gps = ParseGps(Environment.GetEnvironmentVariable("PHONE_GPS"));
 
             Device.PlatformServices = new PlatformServices();
@@ -72,20 +96,20 @@ namespace PelvoRio.Phone
         }
 
         /// <summary>The GPS fix ("lat,lon" in PHONE_GPS); null means location is off.</summary>
-        public static Geolocator.Abstractions.Position Gps
+        public static PelvoRio.Geolocator.Abstractions.Position Gps
         {
-            get { return Geolocator.CrossGeolocator.Current.Fix; }
-            set { Geolocator.CrossGeolocator.Current.Fix = value; }
+            get { return CrossGeolocator.Current.Fix; }
+            set { CrossGeolocator.Current.Fix = value; }
         }
 
-        static Geolocator.Abstractions.Position ParseGps(string text)
+        static PelvoRio.Geolocator.Abstractions.Position ParseGps(string text)
         {
             var parts = (text ?? "").Split(',');
             if (parts.Length != 2)
             {
                 return null;
             }
-            return new Geolocator.Abstractions.Position
+            return new PelvoRio.Geolocator.Abstractions.Position
             {
                 Latitude = double.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture),
                 Longitude = double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture),
@@ -97,7 +121,7 @@ namespace PelvoRio.Phone
         public static void Start(Application app)
         {
             app.DescendantAdded += (sender, e) => Attach(e.Element);
-            foreach (var element in app.Descendants())
+            foreach (var element in app.Descendants().ToList())
             {
                 Attach(element);
             }

@@ -9,15 +9,15 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace PelvoRio.Phone
+namespace StandInPhone
 {
     class PlatformServices : IPlatformServices
     {
-        public bool IsInvokeRequired => false;
+        public bool IsInvokeRequired => !Phone.MainThread.IsCurrent;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
         public string RuntimePlatform => Device.Android;
 
-        public void BeginInvokeOnMainThread(Action action) => action();
+        public void BeginInvokeOnMainThread(Action action) => Phone.MainThread.Run(action);
         public Ticker CreateTicker() => new PhoneTicker();
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
         public string GetHash(string input) => GetMD5Hash(input);
@@ -32,14 +32,13 @@ namespace PelvoRio.Phone
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            Task.Run(async () =>
+            Task.Delay(interval).ContinueWith(task => Phone.MainThread.Run(() =>
             {
-                do
+                if (callback())
                 {
-                    await Task.Delay(interval);
+                    StartTimer(interval, callback);
                 }
-                while (callback());
-            });
+            }));
         }
 
         class PhoneTicker : Ticker

@@ -1,11 +1,12 @@
 // Stand-in for the platform services the app fetches through DependencyService (network, toasts,
 // analytics, Facebook, version check, bundled files, app launcher); each call is printed and kept.
 using System.Threading.Tasks;
+using PelvoRio;
 using PelvoRio.Interface;
 using priroVel.Forms.Network;
 using priroVel.Forms.Pages;
 
-namespace PelvoRio.Phone
+namespace StandInPhone
 {
     class Services : INetworkConnection, IToastText, IAnalytics, IFacebookConfiguration, ICompareVersion, IFileHelper, IAppHandler
     {
