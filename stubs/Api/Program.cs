@@ -137,7 +137,7 @@ IResult Search(JsonObject body, bool mse)
     if (lat == null || lon == null || distance == null)
         return Results.BadRequest(new { Message = "lat, lon and distance are required" });
     var cards = mse ? new HashSet<string> { Store.MseCardId }
-        : (Http.Str(body, "cardtypes") ?? "").Split(',').Select(s => s.Trim()).Where(s => int.TryParse(s, out var id) && id > 0).ToHashSet();
+        : (Http.Str(body, "cardtypes") ?? "").Split(',').Select(s => s.Trim()).Where(s => int.TryParse(s, out var id) && id >= 0).ToHashSet();
     bool flag(string key) => Http.Bool(body, key);
     var docs = store.ByDistance(lat.Value, lon.Value).Where(s => Store.MilesTo(s, lat.Value, lon.Value) <= distance
         && (cards.Count == 0 ? Store.IsFuelStation(s) : s.cardtypeids.Any(cards.Contains))

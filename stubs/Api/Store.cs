@@ -93,8 +93,7 @@ namespace PelvoRioApi
             user.UsersFuelCardDetails = new();
             foreach (var row in body["UsersFuelCardDetails"] as JsonArray ?? new JsonArray())
             {
-                var type = Http.Int(row, "CardType");
-                if (type > 0)
+                if (int.TryParse(Http.Str(row, "CardType"), out var type) && type >= 0)
                     user.UsersFuelCardDetails.Add(new FuelCardRow { CardType = type, CardNumber = Http.Str(row, "CardNumber") ?? "", cardIndex = user.UsersFuelCardDetails.Count });
             }
             var ids = Http.Str(body, "CardTypes");
@@ -102,7 +101,7 @@ namespace PelvoRioApi
                 ids = string.Join(",", user.UsersFuelCardDetails.Select(r => r.CardType));
             user.CardTypes = string.Join(",", ids.Split(',')
                 .Select(s => int.TryParse(s.Trim(), out var id) ? id : 0)
-                .Where(id => id > 0 && Lookups.CardTypes.Any(c => c.ID == id))
+                .Where(id => id >= 0 && Lookups.CardTypes.Any(c => c.ID == id))
                 .Distinct());
         }
 
