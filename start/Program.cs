@@ -18,7 +18,7 @@ for (var page = shown; page is IPageContainer<Page> container && container.Curre
     path += " > " + container.CurrentPage.GetType().Name;
 }
 Console.WriteLine("shown: " + path);
-foreach (var label in shown.Descendants().OfType<Label>().Where(label => label.IsVisible && !string.IsNullOrWhiteSpace(label.Text)).Take(10))
+foreach (var label in Phone.ShownPage().Descendants().OfType<Label>().Where(label => label.IsVisible && !string.IsNullOrWhiteSpace(label.Text)).Take(10))
 {
     Console.WriteLine("  label: " + label.Text);
 }
