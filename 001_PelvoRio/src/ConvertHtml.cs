@@ -17,6 +17,11 @@ namespace PelvoRio
         }
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            // NewsPage sets Content to null and back to redraw a row, so null must pass through.
+            if (value == null)
+            {
+                return null;
+            }
             var dharmaDirectiveContent = value.ToString();
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(value.ToString());

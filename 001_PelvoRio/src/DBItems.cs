@@ -1,8 +1,11 @@
+using SQLite;
+
 namespace PelvoRio
 {
 	/// <summary>
 	/// Flat station record; every column, including coordinates, is held as a string.
 	/// </summary>
+	[Table("Sites")]
 	public class DBItems
 	{
 		public string CatNo { get; set; }

@@ -43,12 +43,12 @@ namespace PelvoRio {
 
         internal async void LoadNews() {
             try {
-                IsLoading = true;
+                IsNewsLoading = true;
                 var newsList = await App.PelvoRioAPI.GetNews(Constants.UrlHelper(Constants.GETALLNEWS));
                 if (newsList != null) {
                     NewsList = new ObservableCollection<News>(newsList);
                 }
-                IsLoading = false;
+                IsNewsLoading = false;
             } catch (Exception) {
 
             }

@@ -98,7 +98,7 @@ namespace PelvoRio
             // categories they stay hidden after closing the details.
             if (ovm.SelectedOfferCategory.OfferCategoryName == "All")
             {
-                SearchBar.IsVisible = true;
+                ovm.IsSearchBarVisible = true;
                 backwordArrow.IsVisible = false;
                 fwdArrow.IsVisible = true;
             }

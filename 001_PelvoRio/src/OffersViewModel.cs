@@ -74,6 +74,12 @@ namespace PelvoRio {
             }
         }
 
+        public Command SearchOfferCommand {
+            get {
+                return new Command(() => LoadSearchedOffer(SearchOfferByCharacter));
+            }
+        }
+
 
         public bool ShowErrorMessage {
             get {

@@ -256,6 +256,7 @@ namespace PelvoRio
 
             if (result == null)
                 return;
+            await SetFuelList(result.UsersFuelCardDetails);
 
             if (ViewModelLocator.UserDetailsVM.CurrentUser.IsLoggedin)
             {
@@ -289,7 +290,19 @@ namespace PelvoRio
         public void AddNewCard()
         {
             NewUser.UsersFuelCardDetails.Add(new UsersFuelCardDetail { CardType = -1, CardNumber = string.Empty, cardIndex = -1 });
+            SetFuelList(new[] { NewUser.UsersFuelCardDetails[NewUser.UsersFuelCardDetails.Count - 1] });
             SetListViewHeight();
+        }
+
+        /// <summary>
+        /// Gives card rows the server's card types for their pickers; a row's CardType is its
+        /// place in this list.
+        /// </summary>
+        public async Task SetFuelList(IEnumerable<UsersFuelCardDetail> cards)
+        {
+            var fuelList = await App.PelvoRioAPI.GetCards(Constants.UrlHelper(Constants.CARDTYPES));
+            foreach (var card in cards)
+                card.FuelList = fuelList;
         }
 
         public void SetListViewHeight()

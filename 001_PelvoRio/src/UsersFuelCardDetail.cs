@@ -6,7 +6,7 @@ namespace PelvoRio
 {
     /// <summary>
     /// One fuel card row of a user: CardType is the picked index into FuelList, the card types the
-    /// picker shows. FuelList stays on the client and is filled by the view that shows the row.
+    /// picker shows. FuelList stays on the client; UserDetailsVM.SetFuelList fills it from the server.
     /// </summary>
     public class UsersFuelCardDetail : INotifyPropertyChanged
     {

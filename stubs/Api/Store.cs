@@ -100,7 +100,7 @@ namespace PelvoRioApi
             if (string.IsNullOrWhiteSpace(ids))
                 ids = string.Join(",", user.UsersFuelCardDetails.Select(r => r.CardType));
             user.CardTypes = string.Join(",", ids.Split(',')
-                .Select(s => int.TryParse(s.Trim(), out var id) ? id : 0)
+                .Select(s => int.TryParse(s.Trim(), out var id) ? id : -1)
                 .Where(id => id >= 0 && Lookups.CardTypes.Any(c => c.ID == id))
                 .Distinct());
         }

@@ -140,7 +140,16 @@ namespace StandInPhone
                 }
             };
             app.ModalPushing += (sender, e) => TopPage(app)?.SendDisappearing();
-            app.ModalPushed += (sender, e) => e.Modal.SendAppearing();
+            app.ModalPushed += (sender, e) =>
+            {
+                foreach (var element in new Element[] { e.Modal }.Concat(e.Modal.Descendants()).ToList())
+                {
+                    Attach(element);
+                }
+                e.Modal.DescendantAdded -= OnDescendantAdded;
+                e.Modal.DescendantAdded += OnDescendantAdded;
+                e.Modal.SendAppearing();
+            };
             app.ModalPopped += (sender, e) =>
             {
                 e.Modal.SendDisappearing();
@@ -157,6 +166,11 @@ namespace StandInPhone
             {
                 visual.IsPlatformEnabled = true;
             }
+            if (element is ScrollView scroll)
+            {
+                scroll.ScrollToRequested -= OnScrollToRequested;
+                scroll.ScrollToRequested += OnScrollToRequested;
+            }
             if (element is NavigationPage navigation)
             {
                 navigation.Pushed -= OnPushed;
@@ -171,6 +185,20 @@ namespace StandInPhone
                 tabs.PropertyChanged -= OnTabChanged;
                 tabs.PropertyChanged += OnTabChanged;
             }
+        }
+
+        /// <summary>What a scroll renderer does: moves to the asked position and reports the scroll finished.</summary>
+        static void OnScrollToRequested(object sender, ScrollToRequestedEventArgs e)
+        {
+            var scroll = (ScrollView)sender;
+            var point = e.Mode == ScrollToMode.Element ? scroll.GetScrollPositionForElement((VisualElement)e.Element, e.Position) : new Point(e.ScrollX, e.ScrollY);
+            scroll.SetScrolledPosition(point.X, point.Y);
+            scroll.SendScrollFinished();
+        }
+
+        static void OnDescendantAdded(object sender, ElementEventArgs e)
+        {
+            Attach(e.Element);
         }
 
         static void OnPushed(object sender, NavigationEventArgs e)
