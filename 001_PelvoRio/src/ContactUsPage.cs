@@ -14,7 +14,7 @@ namespace PelvoRio
             var viewModel = new ContactUsViewModel();
             var reportAppIssue = new ReportAppIssue();
             var enquiryAboutFuelCard = new EnquiryAboutFuelCard { IsVisible = false };
-            var segment = new SegmentControl { SegmentsItems = "Report App Issue;Fuel Card Enquiry" };
+            var segment = new SegmentControl { SegmentsItems = "Report App Issue;Fuel Card Enquiry", SelectedSegment = 0 };
             segment.SelectedSegmentChanged += (sender, index) =>
             {
                 viewModel.SelectedView = (ContactUsViewEnum)index;

@@ -137,6 +137,7 @@ namespace PelvoRio {
                 var data = HttpConnection.GetstringData(Constants.UrlHelper(Constants.NOTIFICATIONDELETE1) + bodyNotification.UserId.ToString() + Constants.UrlHelper(Constants.NOTIFICATIONDELETE2) + bodyNotification.NotificationId.ToString());
                 if (data != null) {
                     NotificationList.Remove(bodyNotification);
+                    UnreadNotificationCount = NotificationList.Count(arg => arg.IsNotificationRead == false);
                 }
             } catch (Exception) {
 

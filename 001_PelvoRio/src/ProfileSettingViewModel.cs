@@ -254,6 +254,7 @@ namespace PelvoRio {
 
         public void AddNewCard() {
             User.UsersFuelCardDetails.Add(new UsersFuelCardDetail { CardType = 0,CardNumber = string.Empty,cardIndex = 0});
+            ViewModelLocator.UserDetailsVM.SetFuelList(User.UsersFuelCardDetails.Where(card => card.FuelList == null));
             SetListViewHeight();
         }
 
