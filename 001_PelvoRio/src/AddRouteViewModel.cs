@@ -499,13 +499,19 @@ namespace PelvoRio
                 frompos = await GetCordinates(FromPlace1);
 
                 // GetCordinates returns (0,0) when geocoding fails, and that is taken as no
-                // result.
+                // result; the list spinner stops as on the other early returns.
                 if (frompos.Longitude == 0 && frompos.Latitude == 0)
+                {
+                    PLVM.PumpListLoading = false;
                     return false;
+                }
                 topos = await GetCordinates(ToPlace1);
 
                 if (topos.Longitude == 0 && topos.Latitude == 0)
+                {
+                    PLVM.PumpListLoading = false;
                     return false;
+                }
 
                 if (ShowMap)
                 {
@@ -600,7 +606,10 @@ namespace PelvoRio
                 // GetCordinates clears IsLoading when the place cannot be found, so this stops the
                 // search.
                 if (!PLVM.IsLoading)
+                {
+                    PLVM.PumpListLoading = false;
                     return false;
+                }
                 if (ShowMap)
                 {
                     Device.BeginInvokeOnMainThread(() =>

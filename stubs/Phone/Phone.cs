@@ -120,6 +120,8 @@ namespace StandInPhone
         /// <summary>Does the host's part after <c>new App()</c>: shows MainPage and starts the app.</summary>
         public static void Start(Application app)
         {
+            App.ScreenWidth = 360;
+            App.ScreenHeight = 640;
             app.DescendantAdded += (sender, e) => Attach(e.Element);
             foreach (var element in app.Descendants().ToList())
             {
