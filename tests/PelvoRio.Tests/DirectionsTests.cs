@@ -110,6 +110,29 @@ namespace PelvoRio.Tests
         }
 
         [Fact]
+        public void OnTheSettingsTabNearestPumpShowsDirectionsThatBackClosesBeforeTheExitHint()
+        {
+            Start(gps: "52.6369,-1.1398");
+            var home = LogIn();
+            var page = (ProfileSettingsPage)home.Children[3];
+            home.CurrentPage = page;
+
+            ((IMenuItemController)home.ToolbarItems.Single(item => item.Text == "NearestPump")).Activate();
+
+            var stack = (StackLayout)((Grid)page.Content).Children.Last();
+            Assert.True(Shows(Shown(stack), "Esso Leicester Belgrave"));
+            Assert.True(stack.IsVisible);
+            Settle(400);
+            Phone.Back();
+            Assert.Empty(stack.Children);
+            Assert.False(stack.IsVisible);
+            Assert.False(HasToast("Press Twice to Exit activity"));
+            Settle(400);
+            Phone.Back();
+            Assert.True(HasToast("Press Twice to Exit activity"));
+        }
+
+        [Fact]
         public void NearestPumpWithLocationOffOpensNothing()
         {
             Start();
