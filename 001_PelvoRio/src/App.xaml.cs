@@ -131,9 +131,11 @@ namespace PelvoRio
                     ShowSubTitle = false
                 };
 
-                // The new root is pushed modally over Current, and Current is not reassigned.
-                // Later PushAsync and PopAsync calls still act on the startup page's navigation.
-                Current.Navigation.PushModalAsync(Root);
+                // The new root replaces the shown one, as in LoadMainPage, so nothing is left
+                // beneath it.
+                Current = Root;
+                Current.Resources = this.Resources;
+                MainPage = Current;
             }
             catch (Exception e)
             {
@@ -156,7 +158,9 @@ namespace PelvoRio
                 ShowSubTitle = false
             };
 
-            Current.Navigation.PushModalAsync(Root);
+            Current = Root;
+            Current.Resources = this.Resources;
+            MainPage = Current;
         }
 
         /// <summary>

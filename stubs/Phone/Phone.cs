@@ -54,6 +54,7 @@ namespace StandInPhone
         public static void Init()
         {
             Online = Environment.GetEnvironmentVariable("PHONE_ONLINE") != "0";
+            AppLeft = 0;
             Home = Environment.GetEnvironmentVariable("PHONE_HOME");
             if (string.IsNullOrEmpty(Home))
             {
@@ -136,22 +137,13 @@ namespace StandInPhone
             };
             app.PropertyChanged += (sender, e) =>
             {
-                if (e.PropertyName == nameof(Application.MainPage))
+                if (e.PropertyName == nameof(Application.MainPage) && app.MainPage != null)
                 {
-                    app.MainPage?.SendAppearing();
+                    Show(app.MainPage);
                 }
             };
             app.ModalPushing += (sender, e) => TopPage(app)?.SendDisappearing();
-            app.ModalPushed += (sender, e) =>
-            {
-                foreach (var element in new Element[] { e.Modal }.Concat(e.Modal.Descendants()).ToList())
-                {
-                    Attach(element);
-                }
-                e.Modal.DescendantAdded -= OnDescendantAdded;
-                e.Modal.DescendantAdded += OnDescendantAdded;
-                e.Modal.SendAppearing();
-            };
+            app.ModalPushed += (sender, e) => Show(e.Modal);
             app.ModalPopped += (sender, e) =>
             {
                 e.Modal.SendDisappearing();
@@ -160,6 +152,18 @@ namespace StandInPhone
             Rg.Plugins.Popup.Extensions.PopupNavigation.Pushed += page => Attach(page);
             app.MainPage?.SendAppearing();
             typeof(Application).GetMethod("SendStart", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(app, null);
+        }
+
+        /// <summary>What a renderer does for a page put on the screen, with all it holds and will hold.</summary>
+        static void Show(Page page)
+        {
+            foreach (var element in new Element[] { page }.Concat(page.Descendants()).ToList())
+            {
+                Attach(element);
+            }
+            page.DescendantAdded -= OnDescendantAdded;
+            page.DescendantAdded += OnDescendantAdded;
+            page.SendAppearing();
         }
 
         static void Attach(Element element)

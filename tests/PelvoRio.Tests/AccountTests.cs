@@ -42,6 +42,11 @@ namespace PelvoRio.Tests
             Assert.Equal(!answer, ViewModelLocator.UserDetailsVM.CurrentUser.IsLoggedin);
             // Unregistering again is refused only when the logout already removed the token.
             Assert.Equal(answer, UnregisterStatus(token) == System.Net.HttpStatusCode.NotFound);
+            // Nothing is left beneath the shown root: a quick double back leaves the app.
+            Settle(400);
+            Phone.Back();
+            Phone.Back();
+            Assert.Equal(1, Phone.AppLeft);
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace PelvoRio.Tests
             Assert.True(HasToast(Hint));
             Assert.Same(page, Phone.ShownPage());
             Phone.Back();
-            Assert.NotSame(page, Phone.ShownPage());
+            Assert.Equal(1, Phone.AppLeft);
         }
     }
 }

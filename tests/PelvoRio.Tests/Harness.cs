@@ -131,7 +131,7 @@ namespace PelvoRio.Tests
             login.FindByName<Entry>("_Password").Text = password;
             Click(Descendant<priroVel.Forms.Controls.ImageButton>(login));
             WaitUntil(() => Phone.ShownPage() is HomePage || Phone.ShownPage().Parent is HomePage);
-            return (HomePage)Application.Current.MainPage.Navigation.ModalStack.Last().Navigation.NavigationStack[0];
+            return (HomePage)App.Root.RootPage;
         }
 
         public static T Descendant<T>(Element root, Func<T, bool> match = null) where T : Element

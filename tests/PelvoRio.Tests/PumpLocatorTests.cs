@@ -82,7 +82,6 @@ namespace PelvoRio.Tests
         [InlineData("Atlantis", "Alert | Please enter an exact location -> OK")]
         public void SearchThatFindsNothingShowsTheErrorMessageAndStopsLoading(string place, string alert)
         {
-            // Started with a saved login, App.Root (which shows the unknown-place alert) is the main page.
             var page = OpenSearch(savedLogin: true);
             InGrid<LoginEntry>(page, "TownEntry").Text = place;
             var plvm = Search(page);
