@@ -11,14 +11,14 @@ namespace PelvoRio
     public abstract class ValidatorBehaviour : Behavior<Entry>
     {
         public static readonly BindableProperty IsValidProperty =
-            BindableProperty.Create(nameof(IsValid), typeof(bool), typeof(ValidatorBehaviour), false);
+            BindableProperty.Create<ValidatorBehaviour, bool>(p => p.IsValid, false);
 
         public static readonly BindableProperty ConfirmToProperty =
-            BindableProperty.Create(nameof(ConfirmTo), typeof(string), typeof(ValidatorBehaviour), null,
+            BindableProperty.Create<ValidatorBehaviour, string>(p => p.ConfirmTo, null,
                 propertyChanged: (bindable, oldValue, newValue) => ((ValidatorBehaviour)bindable).Validate());
 
         public static readonly BindableProperty IsConfirmToMatchProperty =
-            BindableProperty.Create(nameof(IsConfirmToMatch), typeof(bool), typeof(ValidatorBehaviour), false);
+            BindableProperty.Create<ValidatorBehaviour, bool>(p => p.IsConfirmToMatch, false);
 
         private Entry _Entry;
 

@@ -15,24 +15,24 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty ItemsSourceProperty =
-            BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(BindableRadioGroup),
+            BindableProperty.Create<BindableRadioGroup, IEnumerable>(p => p.ItemsSource, null,
                 propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).BuildButtons());
 
         public static readonly BindableProperty SelectedIndexProperty =
-            BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(BindableRadioGroup), -1, BindingMode.TwoWay,
-                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).OnSelectedIndexChanged((int)newValue));
+            BindableProperty.Create<BindableRadioGroup, int>(p => p.SelectedIndex, -1, BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).OnSelectedIndexChanged(newValue));
 
         public static readonly BindableProperty TextColorProperty =
-            BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(BindableRadioGroup), Color.Default,
-                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).buttons.ForEach(b => b.TextColor = (Color)newValue));
+            BindableProperty.Create<BindableRadioGroup, Color>(p => p.TextColor, Color.Default,
+                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).buttons.ForEach(b => b.TextColor = newValue));
 
         public static readonly BindableProperty FontSizeProperty =
-            BindableProperty.Create(nameof(FontSize), typeof(double), typeof(BindableRadioGroup), -1d,
-                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).buttons.ForEach(b => b.FontSize = (double)newValue));
+            BindableProperty.Create<BindableRadioGroup, double>(p => p.FontSize, -1d,
+                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).buttons.ForEach(b => b.FontSize = newValue));
 
         public static readonly BindableProperty ButtonWidthProperty =
-            BindableProperty.Create(nameof(ButtonWidth), typeof(double), typeof(BindableRadioGroup), -1d,
-                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).buttons.ForEach(b => b.WidthRequest = (double)newValue));
+            BindableProperty.Create<BindableRadioGroup, double>(p => p.ButtonWidth, -1d,
+                propertyChanged: (bindable, oldValue, newValue) => ((BindableRadioGroup)bindable).buttons.ForEach(b => b.WidthRequest = newValue));
 
         public IEnumerable ItemsSource
         {

@@ -11,25 +11,25 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty CheckedProperty =
-            BindableProperty.Create(nameof(Checked), typeof(bool), typeof(CheckBox), false, BindingMode.TwoWay);
+            BindableProperty.Create<CheckBox, bool>(p => p.Checked, false, BindingMode.TwoWay);
 
         public static readonly BindableProperty CheckBoxColorProperty =
-            BindableProperty.Create(nameof(CheckBoxColor), typeof(Color), typeof(CheckBox), Color.Default);
+            BindableProperty.Create<CheckBox, Color>(p => p.CheckBoxColor, Color.Default);
 
         public static readonly BindableProperty CheckedImageProperty =
-            BindableProperty.Create(nameof(CheckedImage), typeof(ImageSource), typeof(CheckBox));
+            BindableProperty.Create<CheckBox, ImageSource>(p => p.CheckedImage, null);
 
         public static readonly BindableProperty UnCheckedImageProperty =
-            BindableProperty.Create(nameof(UnCheckedImage), typeof(ImageSource), typeof(CheckBox));
+            BindableProperty.Create<CheckBox, ImageSource>(p => p.UnCheckedImage, null);
 
         public static readonly BindableProperty DefaultTextProperty =
-            BindableProperty.Create(nameof(DefaultText), typeof(string), typeof(CheckBox), string.Empty);
+            BindableProperty.Create<CheckBox, string>(p => p.DefaultText, string.Empty);
 
         public static readonly BindableProperty TextColorProperty =
-            BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(CheckBox), Color.Default);
+            BindableProperty.Create<CheckBox, Color>(p => p.TextColor, Color.Default);
 
         public static readonly BindableProperty FontSizeProperty =
-            BindableProperty.Create(nameof(FontSize), typeof(double), typeof(CheckBox), -1d);
+            BindableProperty.Create<CheckBox, double>(p => p.FontSize, -1d);
 
         public bool Checked
         {

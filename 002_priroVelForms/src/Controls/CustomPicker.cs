@@ -10,13 +10,13 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty BorderColorProperty =
-            BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(CustomPicker), Color.Default);
+            BindableProperty.Create<CustomPicker, Color>(p => p.BorderColor, Color.Default);
 
         public static readonly BindableProperty BorderWidthProperty =
-            BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(CustomPicker), 0d);
+            BindableProperty.Create<CustomPicker, double>(p => p.BorderWidth, 0d);
 
         public static readonly BindableProperty BorderRadiusProperty =
-            BindableProperty.Create(nameof(BorderRadius), typeof(double), typeof(CustomPicker), 0d);
+            BindableProperty.Create<CustomPicker, double>(p => p.BorderRadius, 0d);
 
         public Color BorderColor
         {

@@ -13,30 +13,30 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty CheckedProperty =
-            BindableProperty.Create(nameof(Checked), typeof(bool), typeof(CustomRadioButton), false, BindingMode.TwoWay,
+            BindableProperty.Create<CustomRadioButton, bool>(p => p.Checked, false, BindingMode.TwoWay,
                 propertyChanged: (bindable, oldValue, newValue) =>
                 {
                     var button = (CustomRadioButton)bindable;
-                    button.CheckedChanged?.Invoke(button, (bool)newValue);
+                    button.CheckedChanged?.Invoke(button, newValue);
                 });
 
         public static readonly BindableProperty TextProperty =
-            BindableProperty.Create(nameof(Text), typeof(string), typeof(CustomRadioButton), string.Empty);
+            BindableProperty.Create<CustomRadioButton, string>(p => p.Text, string.Empty);
 
         public static readonly BindableProperty TextColorProperty =
-            BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(CustomRadioButton), Color.Default);
+            BindableProperty.Create<CustomRadioButton, Color>(p => p.TextColor, Color.Default);
 
         public static readonly BindableProperty FontSizeProperty =
-            BindableProperty.Create(nameof(FontSize), typeof(double), typeof(CustomRadioButton), -1d);
+            BindableProperty.Create<CustomRadioButton, double>(p => p.FontSize, -1d);
 
         public static readonly BindableProperty RadioButtonColorProperty =
-            BindableProperty.Create(nameof(RadioButtonColor), typeof(Color), typeof(CustomRadioButton), Color.Default);
+            BindableProperty.Create<CustomRadioButton, Color>(p => p.RadioButtonColor, Color.Default);
 
         public static readonly BindableProperty CheckedImageProperty =
-            BindableProperty.Create(nameof(CheckedImage), typeof(ImageSource), typeof(CustomRadioButton));
+            BindableProperty.Create<CustomRadioButton, ImageSource>(p => p.CheckedImage, null);
 
         public static readonly BindableProperty UnCheckedImageProperty =
-            BindableProperty.Create(nameof(UnCheckedImage), typeof(ImageSource), typeof(CustomRadioButton));
+            BindableProperty.Create<CustomRadioButton, ImageSource>(p => p.UnCheckedImage, null);
 
         public bool Checked
         {

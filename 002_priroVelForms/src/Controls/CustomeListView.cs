@@ -11,18 +11,18 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty FastScrollEnabledProperty =
-            BindableProperty.Create(nameof(FastScrollEnabled), typeof(bool), typeof(CustomeListView), false);
+            BindableProperty.Create<CustomeListView, bool>(p => p.FastScrollEnabled, false);
 
         public static readonly BindableProperty FastScrollVisibleProperty =
-            BindableProperty.Create(nameof(FastScrollVisible), typeof(bool), typeof(CustomeListView), false);
+            BindableProperty.Create<CustomeListView, bool>(p => p.FastScrollVisible, false);
 
         public static readonly BindableProperty SelectedBackgroundColorProperty =
-            BindableProperty.Create(nameof(SelectedBackgroundColor), typeof(Color), typeof(CustomeListView), Color.Default);
+            BindableProperty.Create<CustomeListView, Color>(p => p.SelectedBackgroundColor, Color.Default);
 
         public static readonly BindableProperty IsSelectEnabledProperty =
-            BindableProperty.Create(nameof(IsSelectEnabled), typeof(bool), typeof(CustomeListView), true,
+            BindableProperty.Create<CustomeListView, bool>(p => p.IsSelectEnabled, true,
                 propertyChanged: (bindable, oldValue, newValue) =>
-                    ((ListView)bindable).SelectionMode = (bool)newValue ? ListViewSelectionMode.Single : ListViewSelectionMode.None);
+                    ((ListView)bindable).SelectionMode = newValue ? ListViewSelectionMode.Single : ListViewSelectionMode.None);
 
         public bool FastScrollEnabled
         {

@@ -10,10 +10,10 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty HorizontalContentAlignmentProperty =
-            BindableProperty.Create(nameof(HorizontalContentAlignment), typeof(TextAlignment), typeof(ExtendedButton), TextAlignment.Center);
+            BindableProperty.Create<ExtendedButton, TextAlignment>(p => p.HorizontalContentAlignment, TextAlignment.Center);
 
         public static readonly BindableProperty VerticalContentAlignmentProperty =
-            BindableProperty.Create(nameof(VerticalContentAlignment), typeof(TextAlignment), typeof(ExtendedButton), TextAlignment.Center);
+            BindableProperty.Create<ExtendedButton, TextAlignment>(p => p.VerticalContentAlignment, TextAlignment.Center);
 
         public TextAlignment HorizontalContentAlignment
         {

@@ -11,10 +11,10 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty ShowDisclousureProperty =
-            BindableProperty.Create(nameof(ShowDisclousure), typeof(bool), typeof(ExtendedViewCell), false);
+            BindableProperty.Create<ExtendedViewCell, bool>(p => p.ShowDisclousure, false);
 
         public static readonly BindableProperty SelectedBackgroundColorProperty =
-            BindableProperty.Create(nameof(SelectedBackgroundColor), typeof(Color), typeof(ExtendedViewCell), Color.Default);
+            BindableProperty.Create<ExtendedViewCell, Color>(p => p.SelectedBackgroundColor, Color.Default);
 
         public bool ShowDisclousure
         {

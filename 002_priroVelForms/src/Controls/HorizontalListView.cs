@@ -14,19 +14,19 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty ItemsSourceProperty =
-            BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(HorizontalListView),
-                propertyChanged: (bindable, oldValue, newValue) => ((HorizontalListView)bindable).OnItemsSourceChanged(oldValue as IEnumerable));
+            BindableProperty.Create<HorizontalListView, IEnumerable>(p => p.ItemsSource, null,
+                propertyChanged: (bindable, oldValue, newValue) => ((HorizontalListView)bindable).OnItemsSourceChanged(oldValue));
 
         public static readonly BindableProperty ItemTemplateProperty =
-            BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(HorizontalListView),
+            BindableProperty.Create<HorizontalListView, DataTemplate>(p => p.ItemTemplate, null,
                 propertyChanged: (bindable, oldValue, newValue) => ((HorizontalListView)bindable).BuildItems());
 
         public static readonly BindableProperty SelectedItemProperty =
-            BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(HorizontalListView), null, BindingMode.TwoWay,
+            BindableProperty.Create<HorizontalListView, object>(p => p.SelectedItem, null, BindingMode.TwoWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((HorizontalListView)bindable).ShowSelection());
 
         public static readonly BindableProperty SelectedBackgroundColorProperty =
-            BindableProperty.Create(nameof(SelectedBackgroundColor), typeof(Color), typeof(HorizontalListView), Color.Default,
+            BindableProperty.Create<HorizontalListView, Color>(p => p.SelectedBackgroundColor, Color.Default,
                 propertyChanged: (bindable, oldValue, newValue) => ((HorizontalListView)bindable).ShowSelection());
 
         public IEnumerable ItemsSource

@@ -11,19 +11,19 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty SourceProperty =
-            BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(ImageButton));
+            BindableProperty.Create<ImageButton, ImageSource>(p => p.Source, null);
 
         public static readonly BindableProperty DisabledSourceProperty =
-            BindableProperty.Create(nameof(DisabledSource), typeof(ImageSource), typeof(ImageButton));
+            BindableProperty.Create<ImageButton, ImageSource>(p => p.DisabledSource, null);
 
         public static readonly BindableProperty OrientationProperty =
-            BindableProperty.Create(nameof(Orientation), typeof(ImageOrientation), typeof(ImageButton), ImageOrientation.ImageToLeft);
+            BindableProperty.Create<ImageButton, ImageOrientation>(p => p.Orientation, ImageOrientation.ImageToLeft);
 
         public static readonly BindableProperty ImageWidthRequestProperty =
-            BindableProperty.Create(nameof(ImageWidthRequest), typeof(int), typeof(ImageButton), 0);
+            BindableProperty.Create<ImageButton, int>(p => p.ImageWidthRequest, 0);
 
         public static readonly BindableProperty ImageHeightRequestProperty =
-            BindableProperty.Create(nameof(ImageHeightRequest), typeof(int), typeof(ImageButton), 0);
+            BindableProperty.Create<ImageButton, int>(p => p.ImageHeightRequest, 0);
 
         public ImageSource Source
         {

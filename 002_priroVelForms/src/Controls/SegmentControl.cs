@@ -14,35 +14,35 @@ namespace priroVel.Forms.Controls
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty SegmentsItemsProperty =
-            BindableProperty.Create(nameof(SegmentsItems), typeof(string), typeof(SegmentControl), string.Empty);
+            BindableProperty.Create<SegmentControl, string>(p => p.SegmentsItems, string.Empty);
 
         public static readonly BindableProperty SelectedSegmentProperty =
-            BindableProperty.Create(nameof(SelectedSegment), typeof(int), typeof(SegmentControl), -1, BindingMode.TwoWay,
+            BindableProperty.Create<SegmentControl, int>(p => p.SelectedSegment, -1, BindingMode.TwoWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((SegmentControl)bindable).OnSelectedSegmentChanged());
 
         public static readonly BindableProperty SelectedSegemntColorProperty =
-            BindableProperty.Create(nameof(SelectedSegemntColor), typeof(Color), typeof(SegmentControl), Color.Default);
+            BindableProperty.Create<SegmentControl, Color>(p => p.SelectedSegemntColor, Color.Default);
 
         public static readonly BindableProperty SelectedSegmentTextColorProperty =
-            BindableProperty.Create(nameof(SelectedSegmentTextColor), typeof(Color), typeof(SegmentControl), Color.Default);
+            BindableProperty.Create<SegmentControl, Color>(p => p.SelectedSegmentTextColor, Color.Default);
 
         public static readonly BindableProperty UnSelectedSegemntTextColorProperty =
-            BindableProperty.Create(nameof(UnSelectedSegemntTextColor), typeof(Color), typeof(SegmentControl), Color.Default);
+            BindableProperty.Create<SegmentControl, Color>(p => p.UnSelectedSegemntTextColor, Color.Default);
 
         public static readonly BindableProperty SegmentBorderProperty =
-            BindableProperty.Create(nameof(SegmentBorder), typeof(double), typeof(SegmentControl), 0d);
+            BindableProperty.Create<SegmentControl, double>(p => p.SegmentBorder, 0d);
 
         public static readonly BindableProperty SegmentBorderColorProperty =
-            BindableProperty.Create(nameof(SegmentBorderColor), typeof(Color), typeof(SegmentControl), Color.Default);
+            BindableProperty.Create<SegmentControl, Color>(p => p.SegmentBorderColor, Color.Default);
 
         public static readonly BindableProperty SpaceBetweenSegmentsProperty =
-            BindableProperty.Create(nameof(SpaceBetweenSegments), typeof(double), typeof(SegmentControl), 0d);
+            BindableProperty.Create<SegmentControl, double>(p => p.SpaceBetweenSegments, 0d);
 
         public static readonly BindableProperty SegmentFontSizeProperty =
-            BindableProperty.Create(nameof(SegmentFontSize), typeof(double), typeof(SegmentControl), -1d);
+            BindableProperty.Create<SegmentControl, double>(p => p.SegmentFontSize, -1d);
 
         public static readonly BindableProperty BorderRadiusProperty =
-            BindableProperty.Create(nameof(BorderRadius), typeof(double), typeof(SegmentControl), 0d);
+            BindableProperty.Create<SegmentControl, double>(p => p.BorderRadius, 0d);
 
         public string SegmentsItems
         {

@@ -15,19 +15,19 @@ namespace priroVel.Forms.Layout
         #region "Properties and Data Bound properties"
 
         public static readonly BindableProperty OrientationProperty =
-            BindableProperty.Create(nameof(Orientation), typeof(StackOrientation), typeof(WrapLayout), StackOrientation.Vertical,
+            BindableProperty.Create<WrapLayout, StackOrientation>(p => p.Orientation, StackOrientation.Vertical,
                 propertyChanged: (bindable, oldValue, newValue) => ((WrapLayout)bindable).InvalidateLayout());
 
         public static readonly BindableProperty SpacingProperty =
-            BindableProperty.Create(nameof(Spacing), typeof(double), typeof(WrapLayout), 6d,
+            BindableProperty.Create<WrapLayout, double>(p => p.Spacing, 6d,
                 propertyChanged: (bindable, oldValue, newValue) => ((WrapLayout)bindable).InvalidateLayout());
 
         public static readonly BindableProperty ItemsSourceProperty =
-            BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(WrapLayout),
-                propertyChanged: (bindable, oldValue, newValue) => ((WrapLayout)bindable).OnItemsSourceChanged(oldValue as IEnumerable));
+            BindableProperty.Create<WrapLayout, IEnumerable>(p => p.ItemsSource, null,
+                propertyChanged: (bindable, oldValue, newValue) => ((WrapLayout)bindable).OnItemsSourceChanged(oldValue));
 
         public static readonly BindableProperty ItemTemplateProperty =
-            BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(WrapLayout),
+            BindableProperty.Create<WrapLayout, DataTemplate>(p => p.ItemTemplate, null,
                 propertyChanged: (bindable, oldValue, newValue) => ((WrapLayout)bindable).BuildItems());
 
         public StackOrientation Orientation
