@@ -10,10 +10,11 @@ namespace PelvoRio.Tests
     public class LibraryTests
     {
         [Fact]
-        public void GridLayoutPlacesFiveItemsInThreeRowsOfTwoAndATapSelectsOne()
+        public void GridLayoutPlacesFiveItemsInThreeRowsOfTwoATapSelectsOneAndChangesRebuildTheTiles()
         {
             Start();
-            var grid = new GridLayout { ItemsSource = new[] { "a", "b", "c", "d", "e" } };
+            var items = new System.Collections.ObjectModel.ObservableCollection<object> { "a", "b", "c", "d", "e" };
+            var grid = new GridLayout { ItemsSource = items };
             object selected = null;
             grid.ItemSelected += (s, e) => selected = e.SelectedItem;
 
@@ -25,6 +26,12 @@ namespace PelvoRio.Tests
             Tap(grid.Children[3]);
             Assert.Equal("d", grid.SelectedItem);
             Assert.Equal("d", selected);
+
+            items.Add("f");
+            Assert.Equal(new[] { "a", "b", "c", "d", "e", "f" }, grid.Children.Select(t => Descendant<Label>(t).Text));
+            grid.ItemsSource = new[] { "w", "x" };
+            Assert.Equal(new[] { "w", "x" }, grid.Children.Select(t => Descendant<Label>(t).Text));
+            Assert.Single(grid.RowDefinitions);
         }
 
         [Fact]

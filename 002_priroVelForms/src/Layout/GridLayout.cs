@@ -128,10 +128,7 @@ namespace priroVel.Forms.Layout
             {
                 var tiles = Tiles as IEnumerable<object>;
                 
-                if (tiles == null || tiles.Count() == 0)
-                {
-                    Children?.Clear();
-                }
+                Children?.Clear();
                 
                 RowDefinitions?.Clear();
                 // Reuses the list when it already is one, so Count and indexing need no copy.
