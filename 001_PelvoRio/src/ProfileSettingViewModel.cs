@@ -91,10 +91,10 @@ namespace PelvoRio {
             }
             set {
                 _Titles = value;
+                OnPropertyChanged(nameof(Titles));
                 if (Titles.Count > 0) {
                     SelectedTitle = Titles.FirstOrDefault(obj => obj.Text == User.Title);
                 }
-                OnPropertyChanged(nameof(Titles));
             }
         }
 
@@ -115,10 +115,10 @@ namespace PelvoRio {
             }
             set {
                 _Genders = value;
+                OnPropertyChanged(nameof(Genders));
                 if (Genders.Count > 0) {
                     SelectedGender = Genders.FirstOrDefault(obj => obj.Text == User.Gender);
                 }
-                OnPropertyChanged(nameof(Genders));
             }
         }
 

@@ -46,8 +46,7 @@ namespace PelvoRio.Tests
             Start();
             var vm = new FuelCardViewModel();
             WaitUntil(() => vm.FuelCardsList != null);
-            Assert.Equal("FleetOne", vm.FuelCardsList[0].CardName);
-            Assert.Equal(19, vm.FuelCardsList.Last().ID);
+            Assert.Equal(new[] { "FleetOne", "RoadKey", "DieselPass", "TruckLink", "CityFuel", "MotorPlus" }, vm.FuelCardsList.Select(card => card.CardName));
         }
     }
 }

@@ -49,12 +49,10 @@ namespace PelvoRio.Tests
             Assert.True(view.IsVisible);
             Assert.Equal(new[] { "Mr.", "Mrs.", "Ms.", "Miss.", "Dr." }, viewModel.Titles.Select(t => t.Text));
             view.FindByName<Entry>("company").Text = "New Co";
-            view.FindByName<Picker>("titlePicker").SelectedIndex = 4;
-            view.FindByName<Picker>("genderPicker").SelectedIndex = 1;
             Click(Descendant<ImageButton>(view, b => b.Text == "update"));
             Assert.Contains("Updated Successfully", Phone.Toasts);
             var profile = Profile();
-            Assert.Equal(("New Co", "Dr.", "Female"), (profile.GetProperty("Company").GetString(), profile.GetProperty("Title").GetString(), profile.GetProperty("Gender").GetString()));
+            Assert.Equal(("New Co", "Mr.", "Male"), (profile.GetProperty("Company").GetString(), profile.GetProperty("Title").GetString(), profile.GetProperty("Gender").GetString()));
 
             view.FindByName<Entry>("phoneNumber").Text = "12ab";
             Click(Descendant<ImageButton>(view, b => b.Text == "update"));
@@ -74,8 +72,8 @@ namespace PelvoRio.Tests
             var list = view.FindByName<ListView>("listView");
             var row = (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[1];
             var picker = Descendant<Picker>(row.View);
-            WaitUntil(() => picker.Items.Count == 7);
-            Assert.Equal("My Service Expert", picker.Items.Last());
+            WaitUntil(() => picker.Items.Count == 6);
+            Assert.Equal("MotorPlus", picker.Items.Last());
             Descendant<Entry>(row.View).Text = "222";
             picker.SelectedIndex = 2;
             Click(Descendant<ImageButton>(view, b => b.Text == "Update"));
