@@ -1,6 +1,8 @@
 using PelvoRio.Controls;
 using PelvoRio.Views;
 using Newtonsoft.Json;
+using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.Generic;
 using TK.CustomMap;
@@ -11,6 +13,8 @@ namespace PelvoRio
     public partial class PumpLocatorMapView : priroVel.Forms.Layout.NavigatingContentView
     {
         SelectMultipleBasePage<FilterItem> filterView;
+
+        PopupPage filterPopup;
 
         PumpLocatorViewModel plvm;
 
@@ -66,6 +70,26 @@ namespace PelvoRio
             plvm.ARVM.ClearOldRoute();
             IsVisible = false;
             IsNavigated = false;
+        }
+
+        /// <summary>
+        /// Shows the facility filter, built once; Done redraws the pins for the stations having any
+        /// selected facility.
+        /// </summary>
+        private void OnFilterTapped(object sender, EventArgs e)
+        {
+            if (filterView == null)
+            {
+                filterView = new SelectMultipleBasePage<FilterItem>(plvm.ARVM.FilterItemList, nameof(FilterItem.Name));
+                var done = new Button { Text = "Done" };
+                done.Clicked += async (s, args) =>
+                {
+                    await App.Root.Navigation.PopPopupAsync();
+                    plvm.RefresPumpList(filterView.GetSelection());
+                };
+                filterPopup = new PopupPage { Content = new Frame { Content = new StackLayout { Children = { filterView, done } } } };
+            }
+            App.Root.Navigation.PushPopupAsync(filterPopup);
         }
 
         private void MapView_CalloutClicked(object sender, TKGenericEventArgs<TKCustomMapPin> e)

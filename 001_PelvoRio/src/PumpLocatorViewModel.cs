@@ -244,8 +244,8 @@ namespace PelvoRio
                     DefaultPinColor = Color.Red
                 });
 
-                // The route is added to the existing Routes collection, which only Refresh
-                // replaces with a new one.
+                // The route replaces the one drawn before, so a refresh leaves one route.
+                Routes.Clear();
                 Routes.Add(route);
             }
             else

@@ -40,6 +40,17 @@ namespace PelvoRio.Tests
             return plvm;
         }
 
+        /// <summary>Searches stations along the journey from Coventry to Rugby, shown on the map.</summary>
+        static PumpLocatorViewModel SearchJourneyOnTheMap(PumplocatorPage page)
+        {
+            Descendant<CustomSwitch>(page).IsToggled = true;
+            var fromAndTo = All<LoginEntry>(page).Where(entry => entry.IsVisible).ToList();
+            fromAndTo[0].Text = "Coventry";
+            fromAndTo[1].Text = "Rugby";
+            InGrid<SegmentControl>(page, "segment").SelectedSegment = 1;
+            return Search(page);
+        }
+
         [Fact]
         public void SearchNearATownListsItsStationsNearestFirstWithTheChosenCardAndToggle()
         {
@@ -97,13 +108,7 @@ namespace PelvoRio.Tests
         public void JourneyListsStationsAlongTheRouteAndDrawsIt()
         {
             var page = OpenSearch();
-            Descendant<CustomSwitch>(page).IsToggled = true;
-            var fromAndTo = All<LoginEntry>(page).Where(entry => entry.IsVisible).ToList();
-            fromAndTo[0].Text = "Coventry";
-            fromAndTo[1].Text = "Rugby";
-            InGrid<SegmentControl>(page, "segment").SelectedSegment = 1;
-
-            var plvm = Search(page);
+            var plvm = SearchJourneyOnTheMap(page);
 
             var mapView = page.FindByName<PumpLocatorMapView>("mapView");
             var map = Descendant<PelvoRio.Controls.CustomeMap>(mapView);
@@ -143,26 +148,32 @@ namespace PelvoRio.Tests
         }
 
         [Fact]
-        public void MapFilterKeepsOnlyStationsWithTheChosenFacility()
+        public void MapFilterKeepsOnlyStationsWithAChosenFacilityAndOneRoute()
         {
             var page = OpenSearch();
-            InGrid<LoginEntry>(page, "TownEntry").Text = "Coventry";
-            InGrid<CustomPicker>(page, "searchRadiusPicker").SelectedIndex = 1;
-            InGrid<SegmentControl>(page, "segment").SelectedSegment = 1;
-            var plvm = Search(page);
-            var map = Descendant<PelvoRio.Controls.CustomeMap>(page.FindByName<PumpLocatorMapView>("mapView"));
+            var plvm = SearchJourneyOnTheMap(page);
+            var mapView = page.FindByName<PumpLocatorMapView>("mapView");
+            var map = Descendant<PelvoRio.Controls.CustomeMap>(mapView);
             var all = plvm.ListOfPumps.Count;
-            Assert.Contains(plvm.ListOfPumps, p => !p.carwash);
+            Assert.Contains(plvm.ListOfPumps, p => !p.lpg && !p.open24hours);
 
-            plvm.RefresPumpList(plvm.ARVM.FilterItemList.Where(f => f.Name == "carwash").ToList());
+            void Filter(params string[] names)
+            {
+                Click(Descendant<ImageButton>(mapView, button => button.Text == "Filter"));
+                WaitUntil(() => Phone.ShownPage() is Rg.Plugins.Popup.Pages.PopupPage);
+                var filterView = Descendant<PelvoRio.Views.SelectMultipleBasePage<FilterItem>>(Phone.ShownPage());
+                filterView.WrappedItems.ForEach(w => w.IsSelected = names.Contains(w.Item.Name));
+                Click(Descendant<Button>(Phone.ShownPage(), button => button.Text == "Done"));
+                WaitUntil(() => !(Phone.ShownPage() is Rg.Plugins.Popup.Pages.PopupPage));
+            }
 
+            Filter("lpg", "open24hours");
             var stations = map.Pins.OfType<RoutePin>().Where(pin => pin.PumpLocatorItem != null).Select(pin => pin.PumpLocatorItem).ToList();
             Assert.NotEmpty(stations);
-            Assert.All(stations, p => Assert.True(p.carwash));
-            Assert.Equal(plvm.ListOfPumps.Count(p => p.carwash), stations.Count);
-
-            plvm.RefresPumpList(new List<FilterItem>());
+            Assert.Equal(plvm.ListOfPumps.Where(p => p.lpg || p.open24hours), stations);
+            Filter();
             Assert.Equal(all, map.Pins.OfType<RoutePin>().Count(pin => pin.PumpLocatorItem != null));
+            Assert.Single(plvm.Routes);
         }
     }
 }
