@@ -76,15 +76,14 @@ namespace PelvoRio
         }
 
         /// <summary>
-        /// Puts the base URL before a relative path. An absolute URL or a bare query fragment
-        /// ("&amp;..." or "?...", glued into the middle of a URL) is returned unchanged.
+        /// Puts the base URL before a path. A query fragment ("&amp;...", glued into the middle of a
+        /// URL) is returned unchanged.
         /// </summary>
         public static string UrlHelper(string path)
         {
-            if (string.IsNullOrEmpty(path) || path.StartsWith("&") || path.StartsWith("?")
-                || path.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || path.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            if (path.StartsWith("&"))
                 return path;
-            return BaseUrl + path.TrimStart('/');
+            return BaseUrl + path;
         }
     }
 }

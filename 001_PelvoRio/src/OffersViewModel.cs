@@ -74,12 +74,6 @@ namespace PelvoRio {
             }
         }
 
-        public Command SearchOfferCommand {
-            get {
-                return new Command(() => LoadSearchedOffer(SearchOfferByCharacter));
-            }
-        }
-
 
         public bool ShowErrorMessage {
             get {

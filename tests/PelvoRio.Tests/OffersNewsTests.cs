@@ -69,7 +69,7 @@ namespace PelvoRio.Tests
         }
 
         [Fact]
-        public void SearchingListsTheMatchingOffersAndTheSearchKeySearchesAgain()
+        public void SearchingListsTheMatchingOffersInAllOnly()
         {
             Start();
             var page = Tab<OffersPage>(LogIn());
@@ -86,8 +86,6 @@ namespace PelvoRio.Tests
             WaitUntil(() => OfferTitles(page).Count == 2 && !bar.IsVisible);
             ChooseCategory(page, "All");
             WaitUntil(() => OfferTitles(page).Count == 5 && bar.IsVisible);
-            bar.OnSearchButtonPressed();
-            WaitUntil(() => OfferTitles(page).SequenceEqual(new[] { "Free coffee with a full tank" }));
         }
 
         [Fact]
