@@ -15,6 +15,7 @@ using Xamarin.Essentials;
 using Rg.Plugins.Popup.Extensions;
 using Newtonsoft.Json;
 using System.Text;
+using System.Globalization;
 using Position = Xamarin.Forms.Maps.Position;
 
 
@@ -357,6 +358,8 @@ namespace PelvoRio
                     }
                     catch (Exception ex)
                     {
+                        PLVM.PumpListLoading = false;
+                        App.Root.DisplayAlert("No Response", "Error while loading pumplist.", "OK");
                     }
                     finally
                     {
@@ -394,9 +397,11 @@ namespace PelvoRio
                         IsLoading = true;
                         if (!await SetFuelCard())
                         {
+                            IsLoading = false;
                             App.Root.DisplayAlert("No Response", "Error while loading pumplist.", "OK");
                             return;
                         }
+                        IsLoading = false;
                     }
                     Multipage.SetMultipleSelectList();
                     App.Root.Navigation.PushPopupAsync(Multipage, true);
@@ -551,14 +556,15 @@ namespace PelvoRio
 
                 }
 
-                // A fresh source on each journey search; cancelSearch is public so that other code
-                // can cancel the box loop below.
-                cancelSearch = new CancellationTokenSource();
+                // A fresh source on each journey search, and the one before is cancelled so its box
+                // loop stops; cancelSearch is public so that other code can cancel the box loop below.
+                cancelSearch?.Cancel();
+                var search = cancelSearch = new CancellationTokenSource();
 
 
                 // The returned task is not awaited, so AddRoute returns true while boxes are still
                 // being searched.
-                Task.Factory.StartNew(() =>
+                Task.Factory.StartNew(async () =>
                 {
                     GeoCoderResponse geoCoderResponse = DependencyService.Get<IFetchLocation>().GetGeocoderResponse(frompos.Latitude, frompos.Longitude, topos.Latitude, topos.Longitude);
                     if (geoCoderResponse != null)
@@ -571,22 +577,22 @@ namespace PelvoRio
                             // south-west and north-east corners, so a route split into 10 boxes
                             // makes 20 calls.
                             List<RouteBoxer.RouteBoxer.LatLngBounds> unfilteredBoxes = routeBoxer.Boxes(path, 0.5);
-                            cancelSearch.Token.ThrowIfCancellationRequested();
+                            search.Token.ThrowIfCancellationRequested();
                             SetPumpCards();
                             foreach (RouteBoxer.RouteBoxer.LatLngBounds box in unfilteredBoxes)
                             {
                                 // On cancellation the loop stops and clears PumpListLoading
                                 // itself, since the lines after the loop are skipped.
-                                if (cancelSearch.Token.IsCancellationRequested)
+                                if (search.Token.IsCancellationRequested)
                                 {
                                     PLVM.PumpListLoading = false;
                                     return;
                                 }
-                                // These calls are not awaited, so requests overlap; LoadPumpList
-                                // skips ids already listed, which limits duplicates between
-                                // neighbouring boxes.
-                                LoadPumpList(box.SouthWest.Lat, box.SouthWest.Lng, frompos, topos);
-                                LoadPumpList(box.NorthEast.Lat, box.NorthEast.Lng, frompos, topos);
+                                // Each load runs on the main thread and is awaited, so the shared
+                                // list is changed there, one load at a time; LoadPumpList skips ids
+                                // already listed, so neighbouring boxes add a station once.
+                                await Device.InvokeOnMainThreadAsync(() => LoadPumpList(box.SouthWest.Lat, box.SouthWest.Lng, frompos, topos));
+                                await Device.InvokeOnMainThreadAsync(() => LoadPumpList(box.NorthEast.Lat, box.NorthEast.Lng, frompos, topos));
                                 Task.Delay(1);
                             }
                             PLVM.PumpListLoading = false;
@@ -596,7 +602,7 @@ namespace PelvoRio
                     }
                     else
                         PLVM.PumpListLoading = false;
-                }, cancelSearch.Token);
+                }, search.Token);
             }
             else
             {
@@ -702,8 +708,8 @@ namespace PelvoRio
             {
                 // Along a route every corner point is searched within a fixed radius of 1.5; the
                 // chosen DistanceMiles applies only to single-place searches.
-                strPostParam = "{ \"cardtypes\" : \"" + PumpCards + "\", \"corelocation\" : \"" + Convert.ToInt16(CoreSiteMode).ToString() + "\", \"distance\" : \"1.5\", \"hgv\" : \"" + Convert.ToInt16(HGVFriendlyMode).ToString() + "\", \"lat\" : \"" + lattitude.ToString() + "\"," +
-                      "\"loctype\" : \"0\", \"lon\" : \"" + langitude.ToString() + "\", \"open24hours\" : \"" + Convert.ToInt16(TwentyFourHourMode).ToString() + "\", " +
+                strPostParam = "{ \"cardtypes\" : \"" + PumpCards + "\", \"corelocation\" : \"" + Convert.ToInt16(CoreSiteMode).ToString() + "\", \"distance\" : \"1.5\", \"hgv\" : \"" + Convert.ToInt16(HGVFriendlyMode).ToString() + "\", \"lat\" : \"" + lattitude.ToString(CultureInfo.InvariantCulture) + "\"," +
+                      "\"loctype\" : \"0\", \"lon\" : \"" + langitude.ToString(CultureInfo.InvariantCulture) + "\", \"open24hours\" : \"" + Convert.ToInt16(TwentyFourHourMode).ToString() + "\", " +
                       "\"excludesupermarket\":\"" + IschkExcludeSuperMarket.ToString() + "\",\"excludeshellsite\":\"" + IschkExcludeShellSite.ToString() + "\"}";
                 // The spinner flag chooses the endpoint pair, matching the card id chosen in
                 // SetPumpCards.
@@ -711,7 +717,7 @@ namespace PelvoRio
             }
             else
             {
-                strPostParam = "{ \"cardtypes\" : \"" + PumpCards + "\", \"corelocation\" : \"" + Convert.ToInt16(CoreSiteMode).ToString() + "\", \"distance\" : \"" + DistanceMiles.Value.ToString() + "\", \"hgv\" : \"" + Convert.ToInt16(HGVFriendlyMode).ToString() + "\", \"lat\" : \"" + lattitude.ToString() + "\", \"loctype\" : \"0\", \"lon\" : \"" + langitude.ToString() + "\", \"open24hours\" : \"" + Convert.ToInt16(TwentyFourHourMode).ToString() + "\", " +
+                strPostParam = "{ \"cardtypes\" : \"" + PumpCards + "\", \"corelocation\" : \"" + Convert.ToInt16(CoreSiteMode).ToString() + "\", \"distance\" : \"" + DistanceMiles.Value.ToString() + "\", \"hgv\" : \"" + Convert.ToInt16(HGVFriendlyMode).ToString() + "\", \"lat\" : \"" + lattitude.ToString(CultureInfo.InvariantCulture) + "\", \"loctype\" : \"0\", \"lon\" : \"" + langitude.ToString(CultureInfo.InvariantCulture) + "\", \"open24hours\" : \"" + Convert.ToInt16(TwentyFourHourMode).ToString() + "\", " +
                          "\"excludesupermarket\":\"" + IschkExcludeSuperMarket.ToString() + "\",\"excludeshellsite\":\"" + IschkExcludeShellSite.ToString() + "\"}";
                 Url = IsDisplaySpinner ? Constants.UrlHelper(Constants.SINGLEPOSTCODE) : Constants.UrlHelper(Constants.SINGLEMSEPOSTCODE);
             }
@@ -760,7 +766,7 @@ namespace PelvoRio
                                Title = doc.sitename,
                                IsCalloutClickable = true,
                                Subtitle = doc.fulladdress,
-                               Position = new TK.CustomMap.Position(Convert.ToDouble(doc.latitude), Convert.ToDouble(doc.longitude)),
+                               Position = new TK.CustomMap.Position(Convert.ToDouble(doc.latitude, CultureInfo.InvariantCulture), Convert.ToDouble(doc.longitude, CultureInfo.InvariantCulture)),
                                ShowCallout = true,
                                Image = imagepath,
                                PumpLocatorItem = doc
@@ -773,8 +779,8 @@ namespace PelvoRio
                         // Coordinates that fail to parse become 0, which gives a very large
                         // distance and puts that station last.
                         double lat, lon;
-                        double.TryParse(doc.latitude, out lat);
-                        double.TryParse(doc.longitude, out lon);
+                        double.TryParse(doc.latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out lat);
+                        double.TryParse(doc.longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out lon);
                         TK.CustomMap.Position p1 = new TK.CustomMap.Position(fromPos.Latitude, fromPos.Longitude);
                         TK.CustomMap.Position p2 = new TK.CustomMap.Position(lat, lon);
                         doc.distainMiles = p1.DistanceTo(p2, true);

@@ -178,13 +178,13 @@ namespace PelvoRio
 
         public static async System.Threading.Tasks.Task PushModalAsync(Page page, bool animated = false)
         {
-            await Current.Navigation.PushModalAsync(page);
+            await Current.Navigation.PushModalAsync(page, animated);
         }
 
         public static async System.Threading.Tasks.Task<Page> PopModalAsync(bool animate = false)
         {
 
-            return await Current.Navigation.PopModalAsync();
+            return await Current.Navigation.PopModalAsync(animate);
 
         }
 

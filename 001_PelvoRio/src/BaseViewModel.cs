@@ -61,6 +61,7 @@ namespace PelvoRio
 
         protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
+            base.OnPropertyChanged(propertyName);
             if ( PropertyChanged != null)
             {
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));

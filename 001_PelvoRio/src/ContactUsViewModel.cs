@@ -22,13 +22,9 @@ namespace PelvoRio
             set { _SelectedView = value; OnPropertyChanged(nameof(SelectedView)); }
         }
 
-        /// <summary>
-        /// The can-execute check always returns false, so bound controls treat this command as
-        /// disabled.
-        /// </summary>
         public ICommand SubmitBtnCommand => new Command(SubmitBtnClicked, (obj) =>
         {
-            return false;
+            return true;
         });
 
         public ContactUsViewModel()
@@ -43,6 +39,7 @@ namespace PelvoRio
         /// <param name="obj"> App reporting issue or enquiry from fuelcards</param>
         private void SubmitBtnClicked(object obj)
         {
+            var sent = false;
             IsLoading = true;
             try
             {
@@ -52,10 +49,10 @@ namespace PelvoRio
                     var json = JsonConvert.SerializeObject(ReportIssueInfo);
                     var sendContent = new StringContent(json, Encoding.UTF8, "application/json");
                     var result = HttpConnection.PostData(Constants.UrlHelper(Constants.APPISSUEREPORT), sendContent);
-                    // A null response throws here and is caught below, so no toast is shown for
-                    // it.
-                    if (result.StatusCode == System.Net.HttpStatusCode.OK)
+                    // A null response (offline or a failed request) counts as a failure.
+                    if (result?.StatusCode == System.Net.HttpStatusCode.OK)
                     {
+                        sent = true;
                         DependencyService.Get<IToastText>().ShowToastText("Issue is reported. We will contact you very soon!", ToastLength.Long);
                     }
                     else
@@ -70,8 +67,9 @@ namespace PelvoRio
                     var json = JsonConvert.SerializeObject(EnquiryFuelcardInfo);
                     var sendContent = new StringContent(json, Encoding.UTF8, "application/json");
                     var result = HttpConnection.PostData(Constants.UrlHelper(Constants.FUELENQUIERY), sendContent);
-                    if (result.StatusCode == System.Net.HttpStatusCode.OK)
+                    if (result?.StatusCode == System.Net.HttpStatusCode.OK)
                     {
+                        sent = true;
                         DependencyService.Get<IToastText>().ShowToastText("Your message has been successfully sent. We will contact you very soon!", ToastLength.Long);
                     }
                     else
@@ -84,11 +82,14 @@ namespace PelvoRio
             { }
             finally
             {
-                // Both forms are cleared after every attempt, including failed ones, so the user
-                // must enter text again to retry.
+                // Both forms are cleared once one is sent; after a failure the text stays, so the
+                // user can send it again.
                 IsLoading = false;
-                EnquiryFuelcardInfo.ClearValue();
-                ReportIssueInfo.ClearValue();
+                if (sent)
+                {
+                    EnquiryFuelcardInfo.ClearValue();
+                    ReportIssueInfo.ClearValue();
+                }
             }
         }
     }

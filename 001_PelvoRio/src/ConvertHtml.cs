@@ -52,7 +52,7 @@ namespace PelvoRio
                 }
                 // Width and height attributes are removed above so this inline style decides the
                 // size inside the fixed 100 by 100 pixel box.
-                imgo.Attributes.Add("style", "max-width: 100%;max - height: 100 %;");
+                imgo.Attributes.Add("style", "max-width: 100%;max-height: 100%;");
                 doc.DocumentNode.AppendChild(imgo);
                 string imghtml = "<html><body style=\"background-color: transparent;margin: auto;\"><div style= \"width: 100px;height: 100px;text-align: center;\">" + doc.DocumentNode.OuterHtml + "</div></body></html>";
                 var source = new HtmlWebViewSource
@@ -153,6 +153,11 @@ namespace PelvoRio
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            // Null passes through, as in the news converters.
+            if (value == null)
+            {
+                return null;
+            }
             var dharmaDirectiveContent = value.ToString();
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(value.ToString());

@@ -66,9 +66,9 @@ namespace PelvoRio
                     return null;
                 }
               var txtsearchSrc = new Xamarin.Forms.Maps.Position(fromPos.Latitude, fromPos.Longitude);
-              // Coordinates are appended via ToString(), which uses the current culture, so the
-              // query text depends on the device locale.
-              var nearestpumpRes = HttpConnection.GetstringData(Constants.UrlHelper(Constants.NEARESRPUMP) + "lat=" + txtsearchSrc.Latitude.ToString() + "&lon=" + txtsearchSrc.Longitude.ToString());
+              // Coordinates are written with the invariant culture, so the query text is the same
+              // whatever the device locale.
+              var nearestpumpRes = HttpConnection.GetstringData(Constants.UrlHelper(Constants.NEARESRPUMP) + "lat=" + txtsearchSrc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&lon=" + txtsearchSrc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 if (nearestpumpRes == null)
                 {
                     return null;//no data found

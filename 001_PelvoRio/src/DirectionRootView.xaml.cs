@@ -37,16 +37,15 @@ namespace PelvoRio
             }
             // Refits the map to the whole route once it reports calculated; before that only the
             // 5-mile region around the start is shown.
-            vm.Route.PropertyChanged += (sender, e) => 
+            vm.Route.PropertyChanged += async (sender, e) => 
             {  
                 if(e.PropertyName == nameof(vm.Route.IsCalculated))
                 {
                     var s = sender as TKRoute;
                     if(s!=null)
                     {
-                        // The returned task is not awaited, so this adds no pause; the fit runs
-                        // immediately on the route's bounds.
-                        Task.Delay(100);
+                        // A short pause, then the fit runs on the route's bounds.
+                        await Task.Delay(100);
                         mapView.FitToMapRegions(new List<MapSpan>() { s.Bounds }, false, 0);
                     }
                 }

@@ -36,7 +36,7 @@ namespace PelvoRio
             }
 
             // "EnquiryFuelCard" is the same value as the button's CommandParameter.
-            cntVM.SubmitBtnCommand.Execute("EnquiryFuelCard");
+            cntVM?.SubmitBtnCommand.Execute("EnquiryFuelCard");
         }
     }
 }

@@ -28,8 +28,7 @@ namespace PelvoRio
         /// </summary>
         internal async void LoadPassord()
         {
-            // The address is put into the JSON unescaped, so a quote in it makes the body invalid.
-            var sendContent = new StringContent("{ \"Email\" : \"" + EMail + "\"}", Encoding.UTF8, "application/json");
+            var sendContent = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { Email = EMail }), Encoding.UTF8, "application/json");
             var result = HttpConnection.PostData(Constants.UrlHelper(Constants.FORGOTPASSWORD), sendContent);
             // A null response returns with no message to the user.
             if (result == null)

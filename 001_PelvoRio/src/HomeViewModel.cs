@@ -194,15 +194,14 @@ namespace PelvoRio
 			// elsewhere.
 			Device.BeginInvokeOnMainThread(async () =>
 			{
-				// Both branches match except that only the non-Android one handles "myrecovery";
-				// on Android that value falls to the default and opens tab 0.
+				// Both branches handle the same key_1 values.
 				if (Device.RuntimePlatform == "Android")
 				{
 					if (e.Data.ContainsKey("NotificationId"))
 					{
-						// Convert.ToInt16 throws for ids above 32767 or for non-numeric text,
-						// which ends the handler before any tab switch.
-						int notificationid = Convert.ToInt16(e.Data["NotificationId"]);
+						// Convert.ToInt32 throws for non-numeric text, which ends the handler
+						// before any tab switch.
+						int notificationid = Convert.ToInt32(e.Data["NotificationId"]);
 						var notificationwithid = NotificationVM.NotificationList?.FirstOrDefault(arg => arg.NotificationId == notificationid);
 						if (notificationwithid != null)
 						{
@@ -289,6 +288,22 @@ namespace PelvoRio
                                     }
                                 }
                                 break;
+                            case "myrecovery":
+                                var pumplocatorpage3 = homePage.CurrentPage as PumplocatorPage;
+                                if (pumplocatorpage3 != null)
+                                {
+                                    pumplocatorpage3.OnTabChange("mybreakdown");
+                                }
+                                else
+                                {
+                                    var checkpumplocator = homePage.Children[0] as PumplocatorPage;
+                                    if (checkpumplocator != null)
+                                    {
+                                        checkpumplocator.OnTabChange("mybreakdown");
+                                        homePage.CurrentPage = checkpumplocator;
+                                    }
+                                }
+                                break;
                             default:
                                 homePage.CurrentPage = this.homePage.Children[0];
                                 break;
@@ -299,7 +314,7 @@ namespace PelvoRio
 				{
 					if (e.Data.ContainsKey("NotificationId"))
 					{
-						int notificationid = Convert.ToInt16(e.Data["NotificationId"]);
+						int notificationid = Convert.ToInt32(e.Data["NotificationId"]);
 						var notificationwithid = NotificationVM.NotificationList?.FirstOrDefault(arg => arg.NotificationId == notificationid);
 						if (notificationwithid != null)
 						{

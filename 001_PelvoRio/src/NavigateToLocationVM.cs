@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using TK.CustomMap;
@@ -181,7 +182,7 @@ namespace PelvoRio
 			ARVM = arvm;
 			PumpLocatorItem = item;
 			_FromPos = arvm.frompos;
-			_ToPos = new Xamarin.Forms.Maps.Position(Convert.ToDouble(item.latitude), Convert.ToDouble(item.longitude));
+			_ToPos = new Xamarin.Forms.Maps.Position(Convert.ToDouble(item.latitude, CultureInfo.InvariantCulture), Convert.ToDouble(item.longitude, CultureInfo.InvariantCulture));
 			Task.Factory.StartNew(() =>
 			{
 				this.AddRoute(this.FromPos, this.ToPos);
@@ -198,7 +199,7 @@ namespace PelvoRio
 			IsLoading = true;
 			PumpLocatorItem = item;
 			FromPlace = fromPlace;
-			_ToPos = new Xamarin.Forms.Maps.Position(Convert.ToDouble(item.latitude), Convert.ToDouble(item.longitude));
+			_ToPos = new Xamarin.Forms.Maps.Position(Convert.ToDouble(item.latitude, CultureInfo.InvariantCulture), Convert.ToDouble(item.longitude, CultureInfo.InvariantCulture));
 				_FromPos = frompos;
 				AddRoute(FromPos, ToPos);
 
@@ -225,8 +226,14 @@ namespace PelvoRio
 			{
 				Routes = new ObservableCollection<TKRoute>();
 			}
-			Routes.Clear();
-			Routes.Add(Route);
+			// The bound routes and pins change on the UI thread, since AddRoute may run on a worker
+			// thread.
+			var route = Route;
+			Device.BeginInvokeOnMainThread(() =>
+			{
+				Routes.Clear();
+				Routes.Add(route);
+			});
 
 			// The loading flag clears when the map reports the route calculated, or when step
 			// loading ends, whichever is first.
@@ -237,7 +244,6 @@ namespace PelvoRio
 					IsLoading = false;
 				}
 			};
-			// Pins go in on the UI thread, since AddRoute may run on a worker thread.
 			Device.BeginInvokeOnMainThread(() =>
 			{
 				this.Pins.Add(new RoutePin
@@ -346,14 +352,22 @@ namespace PelvoRio
 		async void SetCardTypes ()
 		{
 			var FuelCardList = await App.PelvoRioAPI.GetCards(Constants.UrlHelper(Constants.CARDTYPES));
+			// The selection may be cleared while the card list loads.
 			if (SelectedItem == null)
 			{
+				return;
+			}
+			// A station given without its card ids is fetched again by id; setting the fetched one
+			// lists its cards through the setter.
+			if (SelectedItem.cardtypeids == null || SelectedItem.cardtypeids.Count <= 0)
+			{
 				var items = await App.PelvoRioAPI.GetLocationByID(SelectedItem.id.ToString());
-				if (items[0] == null || items[0].cardtypeids == null || items[0].cardtypeids.Count <= 0)
+				if (items == null || items.Count == 0 || items[0] == null || items[0].cardtypeids == null || items[0].cardtypeids.Count <= 0)
 				{
 					return;
 				}
 				SelectedItem = items[0];
+				return;
   			}
 			
 			// Card id 19 is always labelled "My Service Expert"; other ids are looked up by name

@@ -50,12 +50,12 @@ namespace PelvoRio {
                 }
                 IsNewsLoading = false;
             } catch (Exception) {
-
+                IsNewsLoading = false;
             }
         }
 
         public async Task<News> LoadNewsDetailsFromNoti(string strNewsDetail) {
-            News sn = new News();
+            News sn = null;
             var newsList = await App.PelvoRioAPI.GetNews(Constants.UrlHelper(Constants.GETALLNEWS));
             if (newsList != null) {
                 NewsList = new ObservableCollection<News>(newsList);

@@ -159,7 +159,8 @@ namespace PelvoRio {
                 OfferCategoryName = "All",
                 DisplayOrder = 0
             });
-            OffersCategories = new ObservableCollection<OffersCategory>(offerCategories);
+            if (offerCategories != null)
+                OffersCategories = new ObservableCollection<OffersCategory>(offerCategories);
         }
 
 
@@ -173,7 +174,7 @@ namespace PelvoRio {
             if (string.IsNullOrEmpty(searchedText)) {
                 LoadOfferCategories();
             } else {
-                var searchedOffers = await App.PelvoRioAPI.GetSearchedOffers(Constants.UrlHelper(Constants.GETOFFERSNYSEARCH) + searchedText);
+                var searchedOffers = await App.PelvoRioAPI.GetSearchedOffers(Constants.UrlHelper(Constants.GETOFFERSNYSEARCH) + Uri.EscapeDataString(searchedText));
                 if (searchedOffers != null) {
                     OffersList = new ObservableCollection<Offers>(searchedOffers);
                 }

@@ -36,9 +36,8 @@ namespace PelvoRio
 
         public System.Threading.Tasks.Task<DBItems> GetItemAsync(int id)
         {
-            // The id argument is not used, so this returns the first row in the table or null when
-            // it is empty.
-            return database.Table<DBItems>().FirstOrDefaultAsync();
+            // The id is the row's rowid; null when no row has it.
+            return database.FindWithQueryAsync<DBItems>("SELECT * FROM [Sites] WHERE rowid = ?", id);
         }
     }
 

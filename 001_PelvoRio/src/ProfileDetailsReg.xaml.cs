@@ -38,7 +38,7 @@ namespace PelvoRio
                 return;
             }
 
-            var isEmailExist = HttpConnection.GetstringData(Constants.UrlHelper(Constants.ISEMAILEXIST) + email.Text);
+            var isEmailExist = HttpConnection.GetstringData(Constants.UrlHelper(Constants.ISEMAILEXIST) + Uri.EscapeDataString(email.Text));
             // A null reply ends the step without a toast, so the user stays on the profile view
             // with no message.
             if (isEmailExist == null) return;

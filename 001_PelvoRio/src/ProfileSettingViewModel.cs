@@ -183,7 +183,7 @@ namespace PelvoRio {
                         ValidPassword = "";
                     }
                 }, () => {
-                    return false;
+                    return true;
                 });
             }
         }
@@ -315,8 +315,8 @@ namespace PelvoRio {
 
         void UpdatePassword() {
             IsLoading = true;
-            StringContent str = new StringContent(JsonConvert.SerializeObject(User), System.Text.Encoding.UTF8, "application/json");
-            var data = HttpConnection.GetAsync(Constants.UrlHelper(Constants.CHANGEPASSWORD) + "Email=" + Uri.EscapeDataString(User.Email ?? "") + "&NewPassword=" + Uri.EscapeDataString(NewPassword ?? "") + "&OldPassword=" + Uri.EscapeDataString(User.Password ?? "") + "&Id=" + User.ID);
+            StringContent str = new StringContent(JsonConvert.SerializeObject(new { Email = User.Email, NewPassword, OldPassword = User.Password, Id = User.ID }), System.Text.Encoding.UTF8, "application/json");
+            var data = HttpConnection.PostData(Constants.UrlHelper(Constants.CHANGEPASSWORD), str);
             if (data != null && (data.StatusCode == HttpStatusCode.OK || data.IsSuccessStatusCode)) {
                 PelvoRioSettings.GeneralSettingsValue =NewPassword;
                 User.Password = NewPassword;

@@ -27,7 +27,7 @@ namespace PelvoRio
             if (!network.CheckNetworkConnection())
             {
                 App.Current.DisplayAlert("No Internet Connection", "You are not connected to the internet, please check your data connection.", "OK");
-
+                (sender as ListView).SelectedItem = null;
                 return;
             }
 

@@ -295,7 +295,7 @@ namespace PelvoRio
                     IsCalloutClickable = true,
                     Title = item.sitename,
                     Subtitle = item.fulladdress,
-                    Position = new Position(Convert.ToDouble(item.latitude), Convert.ToDouble(item.longitude)),
+                    Position = new Position(Convert.ToDouble(item.latitude, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(item.longitude, System.Globalization.CultureInfo.InvariantCulture)),
                     ShowCallout = true,
                     Image = imageName,
                     PumpLocatorItem = item

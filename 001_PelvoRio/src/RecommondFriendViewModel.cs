@@ -61,15 +61,22 @@ namespace PelvoRio
         public void GetRequestStreamCallback(IAsyncResult asynchronousResult)
         {
             HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
+            try
+            {
+                Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);
 
-            Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);
-
-            string req = JsonConvert.SerializeObject(new { YourName = YName, YourEmail = YEmail, FriendName = FNAme, FriendEmail = FEmail, Message = Message });
-            Byte[] byteArray = Encoding.UTF8.GetBytes(req);
+                string req = JsonConvert.SerializeObject(new { YourName = YName, YourEmail = YEmail, FriendName = FNAme, FriendEmail = FEmail, Message = Message });
+                Byte[] byteArray = Encoding.UTF8.GetBytes(req);
 
 
-            postStream.Write(byteArray, 0, byteArray.Length);
-            webRequest.BeginGetResponse(GetResponseCallback, webRequest);
+                postStream.Write(byteArray, 0, byteArray.Length);
+                postStream.Close();
+                webRequest.BeginGetResponse(GetResponseCallback, webRequest);
+            }
+            catch (Exception)
+            {
+
+            }
         }
 
         public void GetResponseCallback(IAsyncResult asynchronousResult)
@@ -77,10 +84,12 @@ namespace PelvoRio
             HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
             try
             {
-                HttpWebResponse resp = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
-
-                var reader = new StreamReader(resp.GetResponseStream());
-                var response = reader.ReadToEnd();
+                string response;
+                using (HttpWebResponse resp = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult))
+                using (var reader = new StreamReader(resp.GetResponseStream()))
+                {
+                    response = reader.ReadToEnd();
+                }
 
                 var result = JsonConvert.DeserializeObject<ResponseString>(response);
 

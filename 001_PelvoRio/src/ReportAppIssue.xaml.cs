@@ -34,7 +34,7 @@ namespace PelvoRio
                 DependencyService.Get<IAnalytics>().LogViews("ReportIssueSubmitted");
             }
             // "ReportIssue" tells the shared command which form is being submitted.
-            viewModel.SubmitBtnCommand.Execute("ReportIssue");
+            viewModel?.SubmitBtnCommand.Execute("ReportIssue");
         }
     }
 }

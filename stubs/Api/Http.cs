@@ -1,5 +1,5 @@
 // Stands in for the app's backend web API: lenient reading of what the app sends (JSON bodies with
-// any key case and any value type, raw query text, culture-formatted numbers).
+// any key case and any value type, raw query text).
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -49,11 +49,11 @@ namespace PelvoRioApi
         }
 
         /// <summary>
-        /// A decimal number written with "." or ",".
+        /// A decimal number written with "." (a "," makes it no number).
         /// </summary>
         public static double? Number(string s)
         {
-            if (double.TryParse((s ?? "").Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d))
+            if (double.TryParse((s ?? "").Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var d))
                 return d;
             return null;
         }

@@ -86,15 +86,16 @@ app.MapPost("api/Users/ProfileUpdate", async (HttpRequest req) =>
     }
 });
 
-app.MapGet("api/Users/ChangePassword", (HttpRequest req) =>
+app.MapPost("api/Users/ChangePassword", async (HttpRequest req) =>
 {
-    var newPassword = Http.Query(req, "NewPassword");
+    var body = await Http.Body(req);
+    var newPassword = Http.Str(body, "NewPassword");
     lock (store.Gate)
     {
-        var user = UserById(Http.LeadingInt(Http.Query(req, "Id")));
+        var user = UserById(Http.Int(body, "Id"));
         if (user == null)
             return Results.NotFound(new { Message = "Unknown user" });
-        if (!string.Equals(user.Email, Http.Query(req, "Email"), StringComparison.OrdinalIgnoreCase) || user.Password != Http.Query(req, "OldPassword"))
+        if (!string.Equals(user.Email, Http.Str(body, "Email"), StringComparison.OrdinalIgnoreCase) || user.Password != Http.Str(body, "OldPassword"))
             return Results.Unauthorized();
         if (string.IsNullOrEmpty(newPassword))
             return Results.BadRequest(new { Message = "NewPassword is required" });

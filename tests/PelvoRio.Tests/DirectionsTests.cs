@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using priroVel.Forms.Controls;
 using StandInPhone;
@@ -45,8 +46,13 @@ namespace PelvoRio.Tests
         {
             var page = SearchNear("Coventry", onMap: false);
             var list = page.FindByName<PumpListView>("listView");
+            var station = ((PumpLocatorViewModel)page.BindingContext).ListOfPumps[0];
+            Phone.Online = false;
+            list.FindByName<ListView>("listView").SelectedItem = station;
+            Assert.Contains(Phone.Alerts, a => a.StartsWith("No Internet Connection"));
+            Phone.Online = true;
 
-            list.FindByName<ListView>("listView").SelectedItem = ((PumpLocatorViewModel)page.BindingContext).ListOfPumps[0];
+            list.FindByName<ListView>("listView").SelectedItem = station;
 
             var stack = list.FindByName<StackLayout>("directionRouteStack");
             var view = Shown(stack);
@@ -95,18 +101,27 @@ namespace PelvoRio.Tests
         {
             Start(gps: "52.6369,-1.1398");
             var home = LogIn();
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ((IMenuItemController)home.ToolbarItems.Single(item => item.Text == "NearestPump")).Activate();
 
-            ((IMenuItemController)home.ToolbarItems.Single(item => item.Text == "NearestPump")).Activate();
+                var stack = home.Children[0].FindByName<StackLayout>("childdirectionRouteStack");
+                var view = Shown(stack);
+                Assert.True(stack.IsVisible);
+                Assert.True(Shows(view, "Esso Leicester Belgrave"));
+                Assert.NotEmpty(((NavigateToLocationVM)view.BindingContext).Steps);
+                Assert.Matches(@"^[0-4][.,]\d mi", ((NavigateToLocationVM)view.BindingContext).TravelTimeAndDistance);
 
-            var stack = home.Children[0].FindByName<StackLayout>("childdirectionRouteStack");
-            var view = Shown(stack);
-            Assert.True(stack.IsVisible);
-            Assert.True(Shows(view, "Esso Leicester Belgrave"));
-            Assert.NotEmpty(((NavigateToLocationVM)view.BindingContext).Steps);
-
-            Phone.Back();
-            Assert.Empty(stack.Children);
-            Assert.False(stack.IsVisible);
+                Phone.Back();
+                Assert.Empty(stack.Children);
+                Assert.False(stack.IsVisible);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -106,6 +106,10 @@ namespace PelvoRio.Tests
             var offers = (OffersPage)home.Children[1];
             WaitUntil(() => home.CurrentPage == offers && ((OffersViewModel)offers.BindingContext).SelectedOffer?.ID == 102);
             WaitUntil(() => ServerNotifications(user).Single(n => n.Id == offerNotice.Id).Read);
+
+            push.RaiseNotificationOpened(new Dictionary<string, object> { ["key_1"] = "myrecovery", ["NotificationId"] = "40000" });
+            WaitUntil(() => Phone.OpenedUris.Contains("MyRecovery.Expert://"));
+            Assert.Same(home.Children[0], home.CurrentPage);
         }
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using StandInPhone;
 using priroVel.Forms.Controls;
@@ -86,6 +88,18 @@ namespace PelvoRio.Tests
             WaitUntil(() => OfferTitles(page).Count == 2 && !bar.IsVisible);
             ChooseCategory(page, "All");
             WaitUntil(() => OfferTitles(page).Count == 5 && bar.IsVisible);
+
+            Environment.SetEnvironmentVariable("PELVORIO_API", "http://127.0.0.1:9/");
+            try
+            {
+                bar.Text = "";
+                Settle();
+                Assert.Equal(4, Categories(page).Count);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PELVORIO_API", ApiBase);
+            }
         }
 
         [Fact]
@@ -112,6 +126,7 @@ namespace PelvoRio.Tests
             WaitUntil(() => OfferTitles(page).Count == 2 && !page.FindByName<SearchBar>("SearchBar").IsVisible);
             OpenOffer(page, "Double points on AdBlue");
             Assert.False(claim.IsEnabled);
+            Assert.Null(new OfferContentConverter().Convert(null, typeof(string), null, CultureInfo.InvariantCulture));
         }
 
         [Fact]

@@ -108,7 +108,11 @@ namespace PelvoRio.Tests
         public void JourneyListsStationsAlongTheRouteAndDrawsIt()
         {
             var page = OpenSearch();
+            var offMainThread = false;
+            var main = System.Threading.Thread.CurrentThread;
+            ((PumpLocatorViewModel)page.BindingContext).ListOfPumps.CollectionChanged += (s, e) => offMainThread |= System.Threading.Thread.CurrentThread != main;
             var plvm = SearchJourneyOnTheMap(page);
+            Assert.False(offMainThread);
 
             var mapView = page.FindByName<PumpLocatorMapView>("mapView");
             var map = Descendant<PelvoRio.Controls.CustomeMap>(mapView);

@@ -89,6 +89,7 @@ namespace PelvoRio.Tests
             var (page, viewModel) = OpenSettings("Change Password");
             var view = Descendant<ChangePasswordView>(page);
             Assert.True(view.IsVisible);
+            Assert.True(viewModel.UpdatePasswordCommand.CanExecute(null));
             var email = viewModel.User.Email;
             void Fill(string current)
             {
@@ -127,6 +128,12 @@ namespace PelvoRio.Tests
             report.FindByName<Entry>("email").Text = "ann@example.test";
             report.FindByName<Entry>("phoneNumber").Text = "07700900789";
             report.FindByName<Editor>("details").Text = "The map is blank";
+            Assert.True(viewModel.SubmitBtnCommand.CanExecute(null));
+            Phone.Online = false;
+            Click(Descendant<Button>(report, b => b.Text == "submit"));
+            Assert.Equal("Failed to report an issue", Phone.Toasts.Last());
+            Assert.Equal("The map is blank", viewModel.ReportIssueInfo.IssueDetail);
+            Phone.Online = true;
             Click(Descendant<Button>(report, b => b.Text == "submit"));
             Assert.Equal("Issue is reported. We will contact you very soon!", Phone.Toasts.Last());
             Assert.Equal("", viewModel.ReportIssueInfo.IssueDetail);
