@@ -557,7 +557,8 @@ namespace PelvoRio
                 }
 
                 // A fresh source on each journey search, and the one before is cancelled so its box
-                // loop stops; cancelSearch is public so that other code can cancel the box loop below.
+                // loop stops; cancelSearch is public so that other code can cancel the box loop
+                // below.
                 cancelSearch?.Cancel();
                 var search = cancelSearch = new CancellationTokenSource();
 
