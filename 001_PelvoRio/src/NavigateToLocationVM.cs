@@ -228,11 +228,10 @@ namespace PelvoRio
 			}
 			// The bound routes and pins change on the UI thread, since AddRoute may run on a worker
 			// thread.
-			var route = Route;
 			Device.BeginInvokeOnMainThread(() =>
 			{
 				Routes.Clear();
-				Routes.Add(route);
+				Routes.Add(Route);
 			});
 
 			// The loading flag clears when the map reports the route calculated, or when step
