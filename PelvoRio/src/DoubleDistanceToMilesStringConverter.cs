@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace PelvoRio
 {
     /// <summary>
-    /// Shows a step's distance, given in metres (a Distance2 or a number), in miles: "0.4 miles".
+    /// Shows a step's distance, given in metres (a StepDistance or a number), in miles: "0.4 miles".
     /// </summary>
     public class DoubleDistanceToMilesStringConverter : IValueConverter
     {
@@ -16,7 +16,7 @@ namespace PelvoRio
             if (value == null)
                 return string.Empty;
 
-            double metres = value is Distance2 distance ? distance.value : System.Convert.ToDouble(value);
+            double metres = value is StepDistance distance ? distance.value : System.Convert.ToDouble(value);
             return (metres / MetresPerMile).ToString("0.0", CultureInfo.InvariantCulture) + " miles";
         }
 

@@ -11,7 +11,7 @@ namespace PelvoRio
         public string end_address { get; set; }
         public StartLocation start_location { get; set; }
         public EndLocation end_location { get; set; }
-        public Distance1 distance { get; set; }
+        public LegDistance distance { get; set; }
         public Duration duration { get; set; }
         public List<Step> steps { get; set; }
     }

@@ -304,7 +304,7 @@ namespace PelvoRio
 								this.StartAddress = leg.start_address;
 								this.EndAddress = leg.end_address;
 								var duration = leg.duration.text;
-								Distance1 distance = leg.distance;
+								LegDistance distance = leg.distance;
 								var measurement = distance.value.ToString("0.0");
 								if (distance.text.ToLower().Contains("km"))
 								{

@@ -7,9 +7,9 @@ namespace PelvoRio
     {
         public string maneuver { get; set; }
         public string html_instructions { get; set; }
-        public Distance2 distance { get; set; }
-        public Duration2 duration { get; set; }
-        public StartLocation2 start_location { get; set; }
-        public EndLocation2 end_location { get; set; }
+        public StepDistance distance { get; set; }
+        public StepDuration duration { get; set; }
+        public StepStartLocation start_location { get; set; }
+        public StepEndLocation end_location { get; set; }
     }
 }

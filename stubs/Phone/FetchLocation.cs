@@ -26,10 +26,10 @@ namespace StandInPhone
                 {
                     maneuver = i == 0 ? "" : "straight",
                     html_instructions = i == 0 ? "Head <b>" + Heading(fromLat, fromLng, toLat, toLng) + "</b>" : "Continue <b>straight</b>",
-                    distance = new Distance2 { value = (int)(metres / StepCount), text = Miles(metres / StepCount) },
-                    duration = new Duration2 { value = (int)(metres / StepCount / MetresPerSecond), text = Minutes(metres / StepCount) },
-                    start_location = new StartLocation2 { lat = start.Item1, lng = start.Item2 },
-                    end_location = new EndLocation2 { lat = end.Item1, lng = end.Item2 }
+                    distance = new StepDistance { value = (int)(metres / StepCount), text = Miles(metres / StepCount) },
+                    duration = new StepDuration { value = (int)(metres / StepCount / MetresPerSecond), text = Minutes(metres / StepCount) },
+                    start_location = new StepStartLocation { lat = start.Item1, lng = start.Item2 },
+                    end_location = new StepEndLocation { lat = end.Item1, lng = end.Item2 }
                 });
             }
             var leg = new Leg
@@ -38,7 +38,7 @@ namespace StandInPhone
                 end_address = Town(toLat, toLng),
                 start_location = new StartLocation { lat = fromLat, lng = fromLng },
                 end_location = new EndLocation { lat = toLat, lng = toLng },
-                distance = new Distance1 { value = (int)metres, text = Miles(metres) },
+                distance = new LegDistance { value = (int)metres, text = Miles(metres) },
                 duration = new Duration { value = (int)(metres / MetresPerSecond), text = Minutes(metres) },
                 steps = steps
             };

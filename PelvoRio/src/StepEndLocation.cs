@@ -1,9 +1,9 @@
 namespace PelvoRio
 {
     /// <summary>
-    /// Same shape as StartLocation, but a separate type; both default to 0,0.
+    /// Same shape as EndLocation, but a separate type; lat and lng are decimal degrees.
     /// </summary>
-    public class StartLocation2
+    public class StepEndLocation
     {
         public double lat { get; set; }
         public double lng { get; set; }

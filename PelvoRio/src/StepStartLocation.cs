@@ -1,9 +1,9 @@
 namespace PelvoRio
 {
     /// <summary>
-    /// Same shape as EndLocation, but a separate type; lat and lng are decimal degrees.
+    /// Same shape as StartLocation, but a separate type; both default to 0,0.
     /// </summary>
-    public class EndLocation2
+    public class StepStartLocation
     {
         public double lat { get; set; }
         public double lng { get; set; }

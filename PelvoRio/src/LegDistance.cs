@@ -1,9 +1,9 @@
 namespace PelvoRio
 {
     /// <summary>
-    /// Same shape as Distance1, but a separate type; editing one leaves the other unchanged.
+    /// Text is ready to show; value is the whole-number amount to compute with.
     /// </summary>
-    public class Distance2
+    public class LegDistance
     {
         public string text { get; set; }
         public int value { get; set; }

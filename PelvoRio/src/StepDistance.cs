@@ -1,9 +1,9 @@
 namespace PelvoRio
 {
     /// <summary>
-    /// Same shape as Duration, but a separate type; keep both in step when editing.
+    /// Same shape as LegDistance, but a separate type; editing one leaves the other unchanged.
     /// </summary>
-    public class Duration2
+    public class StepDistance
     {
         public string text { get; set; }
         public int value { get; set; }

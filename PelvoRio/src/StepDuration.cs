@@ -1,9 +1,9 @@
 namespace PelvoRio
 {
     /// <summary>
-    /// Text is ready to show; value is the whole-number amount to compute with.
+    /// Same shape as Duration, but a separate type; keep both in step when editing.
     /// </summary>
-    public class Distance1
+    public class StepDuration
     {
         public string text { get; set; }
         public int value { get; set; }
