@@ -297,7 +297,7 @@ namespace PelvoRio
         /// <summary>
         /// To Fetch list ofpump stations
         /// </summary>
-        public Command AddRouteCommand1
+        public Command AddRouteCommand
         {
             get
             {
@@ -486,22 +486,21 @@ namespace PelvoRio
             if (JourneyPlannerModeSwitch)
             {
                 DependencyService.Get<IAnalytics>().LogViews("PumpMapView");
-                List<Step> routes = new List<Step>();
 
-                string FromPlace1 = FromPlace;
-                string ToPlace1 = ToPlace;
+                string fromPlaceUk = FromPlace;
+                string toPlaceUk = ToPlace;
                 // ", UK" is appended unless the text already ends with ",uk" or ", uk" in any
                 // case; GetCordinates does the same check, so the suffix is never added twice.
                 if (!FromPlace.ToLower().EndsWith(",uk") && !FromPlace.ToLower().EndsWith(", uk"))
                 {
-                    FromPlace1 = FromPlace + ", UK";
+                    fromPlaceUk = FromPlace + ", UK";
 
                 }
                 if (!ToPlace.ToLower().EndsWith(",uk") && !ToPlace.ToLower().EndsWith(", uk"))
                 {
-                    ToPlace1 = ToPlace + ", UK";
+                    toPlaceUk = ToPlace + ", UK";
                 }
-                frompos = await GetCordinates(FromPlace1);
+                frompos = await GetCordinates(fromPlaceUk);
 
                 // GetCordinates returns (0,0) when geocoding fails, and that is taken as no
                 // result; the list spinner stops as on the other early returns.
@@ -510,7 +509,7 @@ namespace PelvoRio
                     PLVM.PumpListLoading = false;
                     return false;
                 }
-                topos = await GetCordinates(ToPlace1);
+                topos = await GetCordinates(toPlaceUk);
 
                 if (topos.Longitude == 0 && topos.Latitude == 0)
                 {
@@ -795,9 +794,9 @@ namespace PelvoRio
             // replaced, not changed in place.
             if (!JourneyPlannerModeSwitch)
             {
-                List<PumpLocatorItems> arra = PLVM.ListOfPumps.ToList();
-                BubbleSort(arra);
-                PLVM.ListOfPumps = new ObservableCollection<PumpLocatorItems>(arra);
+                List<PumpLocatorItems> pumps = PLVM.ListOfPumps.ToList();
+                BubbleSort(pumps);
+                PLVM.ListOfPumps = new ObservableCollection<PumpLocatorItems>(pumps);
             }
 
             return true;

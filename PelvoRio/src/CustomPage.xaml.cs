@@ -65,10 +65,10 @@ namespace PelvoRio
                 {
                     return null;
                 }
-              var txtsearchSrc = new Xamarin.Forms.Maps.Position(fromPos.Latitude, fromPos.Longitude);
+              var fromPosition = new Xamarin.Forms.Maps.Position(fromPos.Latitude, fromPos.Longitude);
               // Coordinates are written with the invariant culture, so the query text is the same
               // whatever the device locale.
-              var nearestpumpRes = HttpConnection.GetstringData(Constants.UrlHelper(Constants.NEARESRPUMP) + "lat=" + txtsearchSrc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&lon=" + txtsearchSrc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+              var nearestpumpRes = HttpConnection.GetstringData(Constants.UrlHelper(Constants.NEARESRPUMP) + "lat=" + fromPosition.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&lon=" + fromPosition.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 if (nearestpumpRes == null)
                 {
                     return null;//no data found
@@ -85,13 +85,13 @@ namespace PelvoRio
                     {
                         return null;//no data found
                     }
-                    List<PumpLocatorItems> conversionarray = JsonConvert.DeserializeObject<List<PumpLocatorItems>>(HttpResponse);
-                    if (conversionarray.Count > 0)
+                    List<PumpLocatorItems> stations = JsonConvert.DeserializeObject<List<PumpLocatorItems>>(HttpResponse);
+                    if (stations.Count > 0)
                     {
                         NavigateToLocationVM NavigateToLocationData = new NavigateToLocationVM(
-                      txtsearchSrc, "", conversionarray[0]
+                      fromPosition, "", stations[0]
                       );
-                        NavigateToLocationData.SelectedItem = conversionarray[0];
+                        NavigateToLocationData.SelectedItem = stations[0];
                         DirectionRoute = new DirectionRootView(
                             NavigateToLocationData);
                         return DirectionRoute;

@@ -381,10 +381,10 @@ namespace PelvoRio
 				}
 				else if (FuelCardList != null)
 				{
-					var CardName = FuelCardList.FirstOrDefault(arg => arg.ID == cardid);
-					if (CardName != null)
+					var card = FuelCardList.FirstOrDefault(arg => arg.ID == cardid);
+					if (card != null)
 					{
-						CardsIcon.Add(CardName.CardName + ",");
+						CardsIcon.Add(card.CardName + ",");
 					}
 				}
 			

@@ -37,22 +37,22 @@ namespace PelvoRio
 
         }
 
-        async void DrawSinglePoint(PumpLocatorItems e)
+        async void DrawSinglePoint(PumpLocatorItems item)
         {
 
-            var VM = new NavigateToLocationVM((this.BindingContext as PumpLocatorViewModel).ARVM, e);
+            var VM = new NavigateToLocationVM((this.BindingContext as PumpLocatorViewModel).ARVM, item);
          // The result is compared with the literal text "null" as well as null, since the service
          // can return that as its body. When either occurs, the route view still opens using the
          // tapped list item rather than fetched details.
-         var   response =  HttpConnection.GetstringData(Constants.UrlHelper(Constants.GETLOCATIONSBYID) + e.id);
+         var   response =  HttpConnection.GetstringData(Constants.UrlHelper(Constants.GETLOCATIONSBYID) + item.id);
             if (response != null && !response.Equals("null"))
             {
-                var selecteditem = JsonConvert.DeserializeObject<List<PumpLocatorItems>>(response);
+                var items = JsonConvert.DeserializeObject<List<PumpLocatorItems>>(response);
                 // An empty array means the station could not be loaded, so no route view is
                 // opened.
-                if (selecteditem.Count > 0)
+                if (items.Count > 0)
                 {
-                    VM.SelectedItem = selecteditem[0];
+                    VM.SelectedItem = items[0];
                 }
                 else
                 {

@@ -83,9 +83,9 @@ namespace priroVel.Forms.Layout
             }
         }
 
-        private static void OnItemsSourcePropertyChanged(BindableObject bindable, IEnumerable value, IEnumerable newValue)
+        private static void OnItemsSourcePropertyChanged(BindableObject bindable, IEnumerable oldValue, IEnumerable newValue)
         {
-            var wrap = (GridLayout)bindable;
+            var grid = (GridLayout)bindable;
             if (newValue is INotifyCollectionChanged notifyCollectionChanged)
             {
                 // Every add or remove rebuilds the grid from the whole current ItemsSource rather
@@ -93,33 +93,33 @@ namespace priroVel.Forms.Layout
                 notifyCollectionChanged.CollectionChanged += (sender, args) =>
                 {
                     // An emptied collection only clears the tiles and skips the rebuild.
-                    if (wrap != null && wrap.ItemsSource.Count() == 0)
+                    if (grid != null && grid.ItemsSource.Count() == 0)
                     {
-                        wrap.Children?.Clear();
+                        grid.Children?.Clear();
                         return;
                     }
                     
                     if (args.NewItems != null)
                     {
-                        foreach (var item1 in args.NewItems)
+                        foreach (var item in args.NewItems)
                         {
-                            wrap.BuildTile(item1);
-                            wrap.BuildTiles(wrap.ItemsSource);
+                            grid.BuildTile(item);
+                            grid.BuildTiles(grid.ItemsSource);
                         }
                     }
 
                     if (args.OldItems != null)
                     {
-                        foreach (var item1 in args.OldItems)
+                        foreach (var item in args.OldItems)
                         {
-                            wrap.Children?.Clear();
-                            wrap.BuildTiles(wrap.ItemsSource);
+                            grid.Children?.Clear();
+                            grid.BuildTiles(grid.ItemsSource);
                         }
                     }
                 };
             }
             
-            ((GridLayout) bindable).BuildTiles(newValue);
+            grid.BuildTiles(newValue);
         }
         
         public void BuildTiles(IEnumerable Tiles)
@@ -161,18 +161,18 @@ namespace priroVel.Forms.Layout
             }
         }
 
-        private Xamarin.Forms.Layout BuildTile(object item1)
+        private Xamarin.Forms.Layout BuildTile(object item)
         {
             // The template's content must be a Layout, or this cast throws.
             var tile = (Xamarin.Forms.Layout)ItemTemplate.CreateContent();
-            tile.BindingContext = item1;
+            tile.BindingContext = item;
             tile.InputTransparent = false;
-            var iGesture = new TapGestureRecognizer
+            var tap = new TapGestureRecognizer
             {
-                CommandParameter = item1,
+                CommandParameter = item,
                 NumberOfTapsRequired = 1
             };
-            iGesture.Tapped += (sender, e) =>
+            tap.Tapped += (sender, e) =>
             {
                 // SelectedItem is set before ItemSelected fires, so handlers see the tapped item.
                 // The sender passed on is the gesture recognizer.
@@ -180,7 +180,7 @@ namespace priroVel.Forms.Layout
                 ItemSelected?.Invoke(sender, new SelectedItemChangedEventArgs(SelectedItem));
             };
             
-            tile?.GestureRecognizers.Add(iGesture);
+            tile?.GestureRecognizers.Add(tap);
             return tile;
         }
     }
