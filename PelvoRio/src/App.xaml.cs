@@ -119,9 +119,7 @@ namespace PelvoRio
         {
             try
             {
-                Page currentPage;
-                currentPage = new LoginPage();
-                Root = new CustomNavigationPage(currentPage)
+                Root = new CustomNavigationPage(new LoginPage())
                 {
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.Gray,
@@ -146,9 +144,7 @@ namespace PelvoRio
         private void SetMainPageAsRootPage(object sender)
         {
 
-            Page currentPage;
-            currentPage = new HomePage();
-            Root = new CustomNavigationPage(currentPage)
+            Root = new CustomNavigationPage(new HomePage())
             {
                 BarBackgroundColor = Color.White,
                 BarTextColor = Color.Gray,

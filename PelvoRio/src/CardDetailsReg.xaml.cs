@@ -14,7 +14,6 @@ namespace PelvoRio
         {
             InitializeComponent();
             yesnogroup.ItemsSource = new string[] { "yes", "no" };
-            BoolToIntConverter converter = new BoolToIntConverter();
 
             // Index 1 is "no" in the ItemsSource set above, so the grid of card fields stays
             // hidden until the user picks "yes".
@@ -22,19 +21,19 @@ namespace PelvoRio
         }
         void Handle_CheckedChanged(object sender, int e)
         {
-            CustomRadioButton rbuton = sender as CustomRadioButton;
-            if (rbuton == null)
+            CustomRadioButton radioButton = sender as CustomRadioButton;
+            if (radioButton == null)
             {
                 return;
             }
             // An Id of -1 is skipped, so HaveFuelCard keeps its last value.
-            if (rbuton.Id == -1)
+            if (radioButton.Id == -1)
             {
                 return;
             }
             // Id 0 is "yes", the first entry in ItemsSource; any other index sets HaveFuelCard
             // false.
-            ViewModelLocator.UserDetailsVM.NewUser.HaveFuelCard = rbuton.Id == 0 ? true : false;
+            ViewModelLocator.UserDetailsVM.NewUser.HaveFuelCard = radioButton.Id == 0 ? true : false;
         }
         void Handle_Clicked(object sender, System.EventArgs e)
         {

@@ -40,12 +40,12 @@ namespace PelvoRio
 
         private void Handle_CheckedChanged(object sender, int e)
         {
-            var a = sender as CustomRadioButton;
+            var radioButton = sender as CustomRadioButton;
             // An Id of -1 means no real choice was made, so HaveFuelCard stays unchanged.
-            if(a==null || a.Id==-1)
+            if(radioButton==null || radioButton.Id==-1)
                 return;
 
-            psvm.User.HaveFuelCard = a.Id==0? true:false;
+            psvm.User.HaveFuelCard = radioButton.Id==0? true:false;
         }
     }
 }

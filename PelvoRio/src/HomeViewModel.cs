@@ -145,10 +145,10 @@ namespace PelvoRio
 
 			};
 
-			this.RegisteNotificationrEvents();
+			this.RegisterNotificationEvents();
 		}
 
-		private void RegisteNotificationrEvents()
+		private void RegisterNotificationEvents()
 		{
 
 			// Register for Push Notifications
@@ -166,7 +166,7 @@ namespace PelvoRio
 			};
 		}
 
-		private void UnRegisteNotificationrEvents()
+		private void UnRegisterNotificationEvents()
 		{
 
 			CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
@@ -449,10 +449,10 @@ namespace PelvoRio
 			}
 			// The body is JSON holding the current user's ID and the device token.
 			HttpContent content = new StringContent(JsonConvert.SerializeObject(new Register() { UserId = ViewModelLocator.UserDetailsVM.CurrentUser.ID, FCMToken = CrossFirebasePushNotification.Current.Token }), System.Text.Encoding.UTF8, "application/json");
-			var getData = HttpConnection.PostData(Constants.UrlHelper(Constants.FCMREGISTER), content);
-			if (getData != null)
+			var response = HttpConnection.PostData(Constants.UrlHelper(Constants.FCMREGISTER), content);
+			if (response != null)
 			{
-				var result = getData.StatusCode;
+				var result = response.StatusCode;
 			}
 
 		}
@@ -467,16 +467,16 @@ namespace PelvoRio
 				return;
 			}
 
-			var getData1 = HttpConnection.GetAsync(Constants.UrlHelper(Constants.UNFCMREGISTER) + Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current.Token);
+			var response = HttpConnection.GetData(Constants.UrlHelper(Constants.UNFCMREGISTER) + Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current.Token);
 		   
-			if (getData1 != null)
+			if (response != null)
 			{
-				if (getData1.StatusCode != System.Net.HttpStatusCode.OK)
+				if (response.StatusCode != System.Net.HttpStatusCode.OK)
 				{
-					var result = getData1.StatusCode;
+					var result = response.StatusCode;
 				}
 			}
-			this.UnRegisteNotificationrEvents();
+			this.UnRegisterNotificationEvents();
 		}
 
 		/// <summary>

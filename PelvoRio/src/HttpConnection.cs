@@ -29,12 +29,9 @@ namespace PelvoRio
                     App.Current.DisplayAlert("No Internet Connection", "You are not connected to the internet, please check your data connection.", "OK");
                     return null;
                 }
-                var test = client.GetStringAsync(query);
                 // Reading Result blocks until the body arrives; any failure surfaces as an
                 // exception caught below.
-                string result = test.Result;
-
-                return result;
+                return client.GetStringAsync(query).Result;
 
             }
             catch (Exception e)
@@ -47,7 +44,7 @@ namespace PelvoRio
         /// A non-success status code is still returned as a response, not null; only offline or an
         /// exception gives null.
         /// </summary>
-        public static HttpResponseMessage GetAsync(string query)
+        public static HttpResponseMessage GetData(string query)
         {
             try
             {
@@ -59,9 +56,7 @@ namespace PelvoRio
                     return null;
                 }
 
-                var test = client.GetAsync(query);
-                var result = test.Result;
-                return result;
+                return client.GetAsync(query).Result;
 
             }
             catch (Exception e)
@@ -85,11 +80,7 @@ namespace PelvoRio
                     return null;
                 }
 
-                var test = client.PostAsync(query, content);
-
-
-                var result = test.Result;
-                return result;
+                return client.PostAsync(query, content).Result;
 
             }
             catch (Exception e)
@@ -98,7 +89,7 @@ namespace PelvoRio
             }
         }
         /// <summary>
-        /// Same contract as GetAsync: response on any status, null when offline or on an exception.
+        /// Same contract as GetData: response on any status, null when offline or on an exception.
         /// </summary>
         public static HttpResponseMessage Delete(string query)
         {
@@ -113,9 +104,7 @@ namespace PelvoRio
                     return null;
                 }
 
-                var test = client.DeleteAsync(query);
-                var result = test.Result;
-                return result;
+                return client.DeleteAsync(query).Result;
 
             }
             catch (Exception e)

@@ -50,7 +50,7 @@ namespace PelvoRio
         /// The three settings live under fixed keys in the same store, so renaming a key constant
         /// orphans values already saved.
         /// </summary>
-        public static string GeneralSettingsKey
+        public static string SavedUserName
         {
             get
             {
@@ -62,7 +62,7 @@ namespace PelvoRio
             }
         }
 
-        public static string GeneralSettingsValue
+        public static string SavedPassword
         {
             get
             {
@@ -74,7 +74,7 @@ namespace PelvoRio
             }
         }
 
-        public static string GeneralSettingsID
+        public static string SavedUserId
         {
             get
             {

@@ -318,7 +318,7 @@ namespace PelvoRio {
             StringContent str = new StringContent(JsonConvert.SerializeObject(new { Email = User.Email, NewPassword, OldPassword = User.Password, Id = User.ID }), System.Text.Encoding.UTF8, "application/json");
             var data = HttpConnection.PostData(Constants.UrlHelper(Constants.CHANGEPASSWORD), str);
             if (data != null && (data.StatusCode == HttpStatusCode.OK || data.IsSuccessStatusCode)) {
-                PelvoRioSettings.GeneralSettingsValue =NewPassword;
+                PelvoRioSettings.SavedPassword =NewPassword;
                 User.Password = NewPassword;
                 CurrentUser = User;
                 NewPassword = string.Empty;

@@ -187,14 +187,14 @@ namespace PelvoRio
         public async void GetCurrentUser()
         {
             IsLoading = true;
-            if (string.IsNullOrWhiteSpace(PelvoRioSettings.GeneralSettingsKey) && string.IsNullOrWhiteSpace(PelvoRioSettings.GeneralSettingsValue))
+            if (string.IsNullOrWhiteSpace(PelvoRioSettings.SavedUserName) && string.IsNullOrWhiteSpace(PelvoRioSettings.SavedPassword))
             {
                 CurrentUser = new UserInformation();
                 IsLoading = false;
             }
             else
             {             
-                CurrentUser = new UserInformation { UserName = PelvoRioSettings.GeneralSettingsKey, Password = PelvoRioSettings.GeneralSettingsValue };
+                CurrentUser = new UserInformation { UserName = PelvoRioSettings.SavedUserName, Password = PelvoRioSettings.SavedPassword };
                 await LoginClicked();
             }
         }
@@ -234,9 +234,9 @@ namespace PelvoRio
 
             LoadProfile(CurrentUser.ID);
 
-            PelvoRioSettings.GeneralSettingsKey = CurrentUser.UserName;
-            PelvoRioSettings.GeneralSettingsValue = CurrentUser.Password;
-            PelvoRioSettings.GeneralSettingsID = CurrentUser.ID.ToString();
+            PelvoRioSettings.SavedUserName = CurrentUser.UserName;
+            PelvoRioSettings.SavedPassword = CurrentUser.Password;
+            PelvoRioSettings.SavedUserId = CurrentUser.ID.ToString();
 
             IsLoading = false;
             return !IsInValidUser;
@@ -244,8 +244,8 @@ namespace PelvoRio
 
         public void LogoutClicked()
         {
-            PelvoRioSettings.GeneralSettingsKey = string.Empty;
-            PelvoRioSettings.GeneralSettingsValue = string.Empty;
+            PelvoRioSettings.SavedUserName = string.Empty;
+            PelvoRioSettings.SavedPassword = string.Empty;
             ViewModelLocator.UserDetailsVM.CurrentUser = new UserInformation();
             ViewModelLocator.UserDetailsVM.CurrentUser.IsLoggedin = false;
         }

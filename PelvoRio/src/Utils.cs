@@ -17,7 +17,7 @@ namespace PelvoRio
         public static async Task<bool> CheckPermissions(Permission permission)
         {
             var status = await CrossPermissions.Current.CheckPermissionStatusAsync(permission);
-            var hasPermission = false;
+            var mustRequest = false;
 
             // On iOS an Unknown status is not requested here; the user is offered the app settings
             // instead.
@@ -44,10 +44,10 @@ namespace PelvoRio
 
                 // Outside iOS, Unknown forces the request below even though the status is not
                 // Granted.
-                hasPermission = true;
+                mustRequest = true;
             }
 
-            if (hasPermission || status != PermissionStatus.Granted)
+            if (mustRequest || status != PermissionStatus.Granted)
             {
                 var request = await CrossPermissions.Current.RequestPermissionsAsync(new[] { permission });
                 // A result that leaves out the permission counts as granted.

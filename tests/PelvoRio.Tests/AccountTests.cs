@@ -38,7 +38,7 @@ namespace PelvoRio.Tests
             WaitUntil(() => Phone.Alerts.Any(a => a.Contains("Do you really want to logout?")));
             Settle();
             Assert.Equal(answer, Phone.ShownPage() is LoginPage);
-            Assert.Equal(answer ? string.Empty : DemoEmail, PelvoRioSettings.GeneralSettingsKey);
+            Assert.Equal(answer ? string.Empty : DemoEmail, PelvoRioSettings.SavedUserName);
             Assert.Equal(!answer, ViewModelLocator.UserDetailsVM.CurrentUser.IsLoggedin);
             // Unregistering again is refused only when the logout already removed the token.
             Assert.Equal(answer, UnregisterStatus(token) == System.Net.HttpStatusCode.NotFound);

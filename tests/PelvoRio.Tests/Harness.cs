@@ -86,8 +86,8 @@ namespace PelvoRio.Tests
             Phone.ActionSheetAnswer = null;
             if (savedEmail != null)
             {
-                PelvoRioSettings.GeneralSettingsKey = savedEmail;
-                PelvoRioSettings.GeneralSettingsValue = savedPassword;
+                PelvoRioSettings.SavedUserName = savedEmail;
+                PelvoRioSettings.SavedPassword = savedPassword;
             }
             app = new App();
             Phone.Start(app);

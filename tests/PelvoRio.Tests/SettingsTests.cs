@@ -104,7 +104,7 @@ namespace PelvoRio.Tests
             Assert.Equal(new[] { "", "", "" }, new[] { "originalPass", "newPass", "confirmPass" }.Select(n => view.FindByName<Entry>(n).Text));
             Fill(DemoPassword);
             Assert.Contains("Updated succesfully", Phone.Toasts);
-            Assert.Equal("NewPass9", PelvoRioSettings.GeneralSettingsValue);
+            Assert.Equal("NewPass9", PelvoRioSettings.SavedPassword);
 
             Start();
             LogIn(email, "NewPass9");

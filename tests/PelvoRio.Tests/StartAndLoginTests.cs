@@ -41,8 +41,8 @@ namespace PelvoRio.Tests
             Start();
             var home = LogIn();
             Assert.True(ViewModelLocator.UserDetailsVM.CurrentUser.IsLoggedin);
-            Assert.Equal(DemoEmail, PelvoRioSettings.GeneralSettingsKey);
-            Assert.Equal(DemoPassword, PelvoRioSettings.GeneralSettingsValue);
+            Assert.Equal(DemoEmail, PelvoRioSettings.SavedUserName);
+            Assert.Equal(DemoPassword, PelvoRioSettings.SavedPassword);
             Assert.Equal(5, home.Children.Count);
         }
 
@@ -59,7 +59,7 @@ namespace PelvoRio.Tests
             var error = Descendant<Label>(login, label => label.Text == "Invaild Username or Password");
             WaitUntil(() => error.IsVisible);
             Assert.Same(login, Phone.ShownPage());
-            Assert.Equal(string.Empty, PelvoRioSettings.GeneralSettingsKey);
+            Assert.Equal(string.Empty, PelvoRioSettings.SavedUserName);
         }
     }
 }
