@@ -22,8 +22,8 @@ namespace PelvoRio
             segment.SelectedSegmentChanged += (sender, index) =>
             {
                 viewModel.SelectedView = (ContactUsViewEnum)index;
-                reportAppIssue.IsVisible = index == 0;
-                enquiryAboutFuelCard.IsVisible = index == 1;
+                reportAppIssue.IsVisible = index == (int)ContactUsViewEnum.ReportAppIssue;
+                enquiryAboutFuelCard.IsVisible = index == (int)ContactUsViewEnum.EnquiryByFuelCard;
             };
             BindingContext = viewModel;
             var form = new ScrollView

@@ -22,44 +22,42 @@ namespace PelvoRio
             {
                 return null;
             }
-            var dharmaDirectiveContent = value.ToString();
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(value.ToString());
-            HtmlAgilityPack.HtmlNode imgo = null;
+            HtmlAgilityPack.HtmlNode image = null;
             // Only direct children of the document node are checked, so an img nested inside a p
             // or div is not found and the HTML passes through unchanged.
-            foreach (var headerItem in doc.DocumentNode.ChildNodes)
+            foreach (var node in doc.DocumentNode.ChildNodes)
             {
-                if (headerItem.Name == "img")
+                if (node.Name == "img")
                 {
-                    imgo = headerItem;
+                    image = node;
                     break;
                 }
             }
-            if (imgo != null)
+            if (image != null)
             {
                 // The whole document is cleared before the image is put back, so any text around
                 // the image is dropped from this view.
                 doc.DocumentNode.RemoveAllChildren();
-                if (imgo.Attributes["width"] != null)
+                if (image.Attributes["width"] != null)
                 {
-                    imgo.Attributes.Remove("width");
+                    image.Attributes.Remove("width");
                 }
-                imgo.Attributes.Remove("sizes");
-                if (imgo.Attributes["height"] != null)
+                image.Attributes.Remove("sizes");
+                if (image.Attributes["height"] != null)
                 {
-                    imgo.Attributes.Remove("height");
+                    image.Attributes.Remove("height");
                 }
                 // Width and height attributes are removed above so this inline style decides the
                 // size inside the fixed 100 by 100 pixel box.
-                imgo.Attributes.Add("style", "max-width: 100%;max-height: 100%;");
-                doc.DocumentNode.AppendChild(imgo);
+                image.Attributes.Add("style", "max-width: 100%;max-height: 100%;");
+                doc.DocumentNode.AppendChild(image);
                 string imghtml = "<html><body style=\"background-color: transparent;margin: auto;\"><div style= \"width: 100px;height: 100px;text-align: center;\">" + doc.DocumentNode.OuterHtml + "</div></body></html>";
-                var source = new HtmlWebViewSource
+                return new HtmlWebViewSource
                 {
                     Html = imghtml
                 };
-                return source;
             }
             // With no top-level img the full HTML is shown as it came in.
             return new HtmlWebViewSource { Html = value.ToString() };
@@ -115,21 +113,20 @@ namespace PelvoRio
             {
                 return value;
             }
-            var dharmaDirectiveContent = value.ToString();
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(value.ToString());
-            HtmlAgilityPack.HtmlNode imgo = null;
-            foreach (var headerItem in doc.DocumentNode.ChildNodes)
+            HtmlAgilityPack.HtmlNode image = null;
+            foreach (var node in doc.DocumentNode.ChildNodes)
             {
-                if (headerItem.Name == "img")
+                if (node.Name == "img")
                 {
-                    imgo = headerItem;
+                    image = node;
                     break;
                 }
             }
-            if (imgo != null)
+            if (image != null)
             {
-                doc.DocumentNode.RemoveChild(imgo);
+                doc.DocumentNode.RemoveChild(image);
             }
             return doc.DocumentNode.OuterHtml;
         }
@@ -158,22 +155,21 @@ namespace PelvoRio
             {
                 return null;
             }
-            var dharmaDirectiveContent = value.ToString();
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(value.ToString());
             // Only two levels are walked: top-level nodes and their direct children. Images or
             // links nested deeper stay in place.
-            foreach (var headerItem in doc.DocumentNode.ChildNodes)
+            foreach (var node in doc.DocumentNode.ChildNodes)
             {
-                if (headerItem.Name == "img")
+                if (node.Name == "img")
                 {
                     // RemoveAll clears the node's children and attributes but leaves the node in
                     // the list. That keeps the collection unchanged while it is being looped over.
-                    headerItem.RemoveAll();
+                    node.RemoveAll();
                 }
-                else if (headerItem.HasChildNodes)
+                else if (node.HasChildNodes)
                 {
-                    foreach (var item in headerItem.ChildNodes)
+                    foreach (var item in node.ChildNodes)
                     {
                         if (item.Name == "img")
                         {
@@ -200,18 +196,17 @@ namespace PelvoRio
         /// </summary>
         string ConvertHtml(string htmlstr)
         {
-            var dharmaDirectiveContent = htmlstr.ToString();
             var doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(htmlstr.ToString());
-            foreach (var headerItem in doc.DocumentNode.ChildNodes)
+            foreach (var node in doc.DocumentNode.ChildNodes)
             {
-                if (headerItem.Name == "img")
+                if (node.Name == "img")
                 {
-                    headerItem.RemoveAll();
+                    node.RemoveAll();
                 }
-                else if (headerItem.HasChildNodes)
+                else if (node.HasChildNodes)
                 {
-                    foreach (var item in headerItem.ChildNodes)
+                    foreach (var item in node.ChildNodes)
                     {
                         if (item.Name == "a" || item.Name == "img")
                         {
@@ -223,7 +218,7 @@ namespace PelvoRio
                         }
                     }
                 }
-                else if (headerItem.Name == "#text")
+                else if (node.Name == "#text")
                 {
                     continue;
                 }

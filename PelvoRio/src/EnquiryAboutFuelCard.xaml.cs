@@ -11,7 +11,7 @@ namespace PelvoRio
         public EnquiryAboutFuelCard()
         {
             InitializeComponent();
-            policyLink1.Text = "<div>By giving us your email address you confirm you are happy for us to notify you of offers and services by email. We won’t bombard you – tell us at any time if you want to unsubscribe. Don’t worry – we respect your data. We keep it securely and responsibly and we only release it in accordance with the law; otherwise we don’t pass on. See <a href= \"https://www.provider-site.example/privacy-policy/\">privacy policy</a> for more.</div>";
+            policyLink.Text = "<div>By giving us your email address you confirm you are happy for us to notify you of offers and services by email. We won’t bombard you – tell us at any time if you want to unsubscribe. Don’t worry – we respect your data. We keep it securely and responsibly and we only release it in accordance with the law; otherwise we don’t pass on. See <a href= \"https://www.provider-site.example/privacy-policy/\">privacy policy</a> for more.</div>";
         }
         void Handle_SubmitClicked(object sender, EventArgs e)
         {
@@ -26,9 +26,9 @@ namespace PelvoRio
                 return;
             }
 
-            var cntVM = this.BindingContext as ContactUsViewModel;
+            var viewModel = this.BindingContext as ContactUsViewModel;
 
-            if (cntVM != null)
+            if (viewModel != null)
             {
                 // Logging runs before the command, so a submission is recorded even if sending
                 // then fails.
@@ -36,7 +36,7 @@ namespace PelvoRio
             }
 
             // "EnquiryFuelCard" is the same value as the button's CommandParameter.
-            cntVM?.SubmitBtnCommand.Execute("EnquiryFuelCard");
+            viewModel?.SubmitBtnCommand.Execute("EnquiryFuelCard");
         }
     }
 }

@@ -205,7 +205,7 @@ namespace PelvoRio
 						var notificationwithid = NotificationVM.NotificationList?.FirstOrDefault(arg => arg.NotificationId == notificationid);
 						if (notificationwithid != null)
 						{
-							NotificationVM.IsNotificationRead(notificationwithid, false);
+							NotificationVM.MarkNotificationRead(notificationwithid, false);
 						}
 					}
 					if (e.Data.ContainsKey("key_1"))
@@ -318,7 +318,7 @@ namespace PelvoRio
 						var notificationwithid = NotificationVM.NotificationList?.FirstOrDefault(arg => arg.NotificationId == notificationid);
 						if (notificationwithid != null)
 						{
-							NotificationVM.IsNotificationRead(notificationwithid, false);
+							NotificationVM.MarkNotificationRead(notificationwithid, false);
 						}
 					}
 

@@ -68,18 +68,17 @@ namespace PelvoRio
                         if (Device.RuntimePlatform == "iOS")
                         {
                             //fix to display right width
-                            var cssTexxt = "<div style=\"font-family:helvetica neue;font-size:14px;color:#999999;background-color=transparent;width=" + this.Width.ToString() + "\">";
-                            cssTexxt += news.Content;
-                            cssTexxt += "</div>";
-                            htmlSource.Html = cssTexxt;
+                            var html = "<div style=\"font-family:helvetica neue;font-size:14px;color:#999999;background-color=transparent;width=" + this.Width.ToString() + "\">";
+                            html += news.Content;
+                            html += "</div>";
+                            htmlSource.Html = html;
                         }
                         else
                         {
-                            var cssTexxt = "<div style=\"font-size:16px;color:#999999;background-color=transparent;\">";
-                            cssTexxt += news.Content;
-                            cssTexxt += "</div>";
-                            htmlSource.Html = cssTexxt;
-                            htmlSource.Html = cssTexxt;
+                            var html = "<div style=\"font-size:16px;color:#999999;background-color=transparent;\">";
+                            html += news.Content;
+                            html += "</div>";
+                            htmlSource.Html = html;
                         }
                         webview.Source = htmlSource;
                         newsListView.IsVisible = false;
@@ -108,24 +107,23 @@ namespace PelvoRio
 
             // CommandParameter is bound to the row's News, so it is non-null only while the button
             // belongs to a bound cell.
-            var value = (sender as Button).CommandParameter as News;
+            var news = (sender as Button).CommandParameter as News;
             var htmlSource = new HtmlWebViewSource();
-            viewDetails.Text = value.Title;
+            viewDetails.Text = news.Title;
 
             if (Device.RuntimePlatform == "iOS")
             {
-                var cssTexxt = "<div style=\"font-family:helvetica neue;font-size:14px;color:#999999;background-color=transparent;width=" + this.Width.ToString() + "\">";
-                cssTexxt += value.Content;
-                cssTexxt += "</div>";
-                htmlSource.Html = cssTexxt;
+                var html = "<div style=\"font-family:helvetica neue;font-size:14px;color:#999999;background-color=transparent;width=" + this.Width.ToString() + "\">";
+                html += news.Content;
+                html += "</div>";
+                htmlSource.Html = html;
             }
             else
             {
-                var cssTexxt = "<div style=\"font-size:16px;color:#999999;background-color=transparent;\">";
-                cssTexxt += value.Content;
-                cssTexxt += "</div>";
-                htmlSource.Html = cssTexxt;
-                htmlSource.Html = cssTexxt;
+                var html = "<div style=\"font-size:16px;color:#999999;background-color=transparent;\">";
+                html += news.Content;
+                html += "</div>";
+                htmlSource.Html = html;
             }
             webview.Source = htmlSource;
             newsListView.IsVisible = false;
@@ -200,13 +198,13 @@ namespace PelvoRio
 
         void NewsListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            News obj = e.Item as News;
-            string savedstring = obj.Content;
+            News news = e.Item as News;
+            string savedContent = news.Content;
             // Setting Content to null and back forces the image WebView binding to re-run the
             // converter, which can redraw a recycled row. This assumes the item is a News whose
             // setter raises a change; a non-News item would throw here.
-            obj.Content = null;
-            obj.Content = savedstring;
+            news.Content = null;
+            news.Content = savedContent;
         }
 
         public override void RefreshPage(bool showToast)

@@ -54,14 +54,14 @@ namespace PelvoRio {
             }
         }
 
-        public async Task<News> LoadNewsDetailsFromNoti(string strNewsDetail) {
-            News sn = null;
+        public async Task<News> LoadNewsDetailsFromNoti(string newsLink) {
+            News news = null;
             var newsList = await App.PelvoRioAPI.GetNews(Constants.UrlHelper(Constants.GETALLNEWS));
             if (newsList != null) {
                 NewsList = new ObservableCollection<News>(newsList);
-                sn = NewsList.Where(X => X.Link == strNewsDetail).FirstOrDefault();
+                news = NewsList.Where(X => X.Link == newsLink).FirstOrDefault();
             }
-            return sn;
+            return news;
         }
         #endregion --Methods--
     }

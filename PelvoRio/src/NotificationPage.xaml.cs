@@ -56,7 +56,7 @@ namespace PelvoRio
             }
             if (BindingContext is NotificationViewModel)
             {
-                (BindingContext as NotificationViewModel).IsNotificationRead(e.SelectedItem as NotificationRoot,false);
+                (BindingContext as NotificationViewModel).MarkNotificationRead(e.SelectedItem as NotificationRoot,false);
 
             }
             

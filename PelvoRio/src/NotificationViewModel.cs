@@ -25,7 +25,7 @@ namespace PelvoRio {
         public ICommand EyeClickedCommand {
             get {
                 return new Command(obj => {
-                    IsNotificationRead(obj as NotificationRoot);
+                    MarkNotificationRead(obj as NotificationRoot);
                 });
             }
         }
@@ -93,7 +93,7 @@ namespace PelvoRio {
                 } catch (Exception) { }
             }
         }
-        public async Task IsNotificationRead(NotificationRoot selectedNotification, bool markallread = false) {
+        public async Task MarkNotificationRead(NotificationRoot selectedNotification, bool markallread = false) {
             if (selectedNotification == null)
                 return;
             if (!selectedNotification.IsNotificationRead) {
@@ -103,8 +103,8 @@ namespace PelvoRio {
                         NotificationId = selectedNotification.NotificationId,
                         IsRead = true
                     };
-                    StringContent str = new StringContent(JsonConvert.SerializeObject(markReadBody), System.Text.Encoding.UTF8, "application/json");
-                    var data = HttpConnection.PostData(Constants.UrlHelper(Constants.ISNOTIFICATIONREAD), str);
+                    StringContent content = new StringContent(JsonConvert.SerializeObject(markReadBody), System.Text.Encoding.UTF8, "application/json");
+                    var data = HttpConnection.PostData(Constants.UrlHelper(Constants.ISNOTIFICATIONREAD), content);
                     if (data != null && (data.StatusCode == HttpStatusCode.OK || data.StatusCode == HttpStatusCode.Created)) {
                         var res = JsonConvert.DeserializeObject<NotificationRoot>(await data.Content.ReadAsStringAsync());
                         selectedNotification.IsNotificationRead = true;
@@ -125,7 +125,7 @@ namespace PelvoRio {
             await Task.Delay(300);
             foreach (var item in NotificationList) {
                 if (!item.IsNotificationRead)
-                    await IsNotificationRead(item, true);
+                    await MarkNotificationRead(item, true);
             }
             IsLoading = false;
         }

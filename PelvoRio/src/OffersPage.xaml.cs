@@ -29,14 +29,14 @@ namespace PelvoRio
             // A pending notification is consumed only when both the title and the offer id are
             // set. Both are cleared after the details open, so later appearances show the normal
             // list again.
-            if (!string.IsNullOrEmpty(HomeViewModel.strTitle) && !string.IsNullOrEmpty(Convert.ToString(HomeViewModel.OffersId)))
+            if (!string.IsNullOrEmpty(HomeViewModel.strTitle) && !string.IsNullOrEmpty(HomeViewModel.OffersId))
             {
-                Offers off = await ovm.LoadOfferDetailsFromNoti(HomeViewModel.OffersId);
-                if (off != null)
+                Offers offer = await ovm.LoadOfferDetailsFromNoti(HomeViewModel.OffersId);
+                if (offer != null)
                 {
                     FadeView(true);
                     DependencyService.Get<IAnalytics>().LogViews("OfferDetailsClicked");
-                    viewDetailsGrid.BindingContext = off;
+                    viewDetailsGrid.BindingContext = offer;
                     viewDetails.IsVisible = true;
                     catgrylist.IsVisible = listView.IsVisible = false;
                     backButton.IsVisible = true;

@@ -137,7 +137,7 @@ namespace PelvoRio {
             string strCategoryId = "";
             IsSearchBarVisible = true;
             if (SelectedOfferCategory.OfferCategoryName != "All") {
-                strCategoryId = SelectedOfferCategory.ID.ToString() ?? "";
+                strCategoryId = SelectedOfferCategory.ID.ToString();
                 IsSearchBarVisible = false;
             }
             var offersList = await App.PelvoRioAPI.GetOffers(Constants.UrlHelper(Constants.GETOFFERSBYCATEGORYID) + strCategoryId);

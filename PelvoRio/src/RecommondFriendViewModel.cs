@@ -11,7 +11,7 @@ namespace PelvoRio
     {
         private string YName;
         private string YEmail;
-        private string FNAme;
+        private string FName;
         private string FEmail;
         private string Message;
 
@@ -31,7 +31,7 @@ namespace PelvoRio
         {
             YName = yname;
             YEmail = yemail;
-            FNAme = fname;
+            FName = fname;
             FEmail = femail;
             Message = message;
 
@@ -65,7 +65,7 @@ namespace PelvoRio
             {
                 Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);
 
-                string req = JsonConvert.SerializeObject(new { YourName = YName, YourEmail = YEmail, FriendName = FNAme, FriendEmail = FEmail, Message = Message });
+                string req = JsonConvert.SerializeObject(new { YourName = YName, YourEmail = YEmail, FriendName = FName, FriendEmail = FEmail, Message = Message });
                 Byte[] byteArray = Encoding.UTF8.GetBytes(req);
 
 

@@ -12,7 +12,7 @@ namespace PelvoRio
         {
             InitializeComponent();
 
-            policyLink1.Text = @"<div>Don’t worry – we respect your data. We keep it securely and responsibly and we only release it in accordance with the law; otherwise we don’t pass on. See <a href= ""https://www.northwind.example/privacy-policy/"">privacy policy</a> for more.</div>";
+            policyLink.Text = @"<div>Don’t worry – we respect your data. We keep it securely and responsibly and we only release it in accordance with the law; otherwise we don’t pass on. See <a href= ""https://www.northwind.example/privacy-policy/"">privacy policy</a> for more.</div>";
         }
 
         void Handle_SubmitClicked (object sender, EventArgs e)

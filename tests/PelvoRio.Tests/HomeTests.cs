@@ -69,7 +69,7 @@ namespace PelvoRio.Tests
             Assert.Equal(3, vm.UnreadNotificationCount);
             Assert.Equal(3, PelvoRio.CrossBadge.CrossBadge.Current.Count);
 
-            var list = popup.FindByName<ListView>("lstNews");
+            var list = popup.FindByName<ListView>("lstNotifications");
             var opened = vm.NotificationList[1];
             list.SelectedItem = opened;
             WaitUntil(() => Phone.ShownPage() is NotificationDetailPage);
