@@ -383,7 +383,7 @@ namespace PelvoRio
                 return multipage;
             }
         }
-        public Command FieldCardsPopup
+        public Command FuelCardsPopup
         {
             get
             {
@@ -859,7 +859,7 @@ namespace PelvoRio
         /// <summary>
         /// used to display pop up for fuel card ype selection 
         /// </summary>
-        public void FieldCardPopup()
+        public void FuelCardPopup()
         {
             // Replaces the cached popup, dropping its earlier selection.
             multipage = new CardTypePopup(this);

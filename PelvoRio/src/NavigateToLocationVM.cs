@@ -287,14 +287,14 @@ namespace PelvoRio
 						destination.Longitude);
 					if (response != null)
 					{
-						var series = new List<Step>();
+						var steps = new List<Step>();
 						foreach (var route in response.routes)
 						{
 							// Only the steps of the last leg seen are kept.
 							foreach (var leg in route.legs)
-								series = leg.steps;
+								steps = leg.steps;
 						}
-						this.Steps = series;
+						this.Steps = steps;
 
 						if (response.routes.Count > 0 && response.routes[0].legs.Count > 0)
 						{

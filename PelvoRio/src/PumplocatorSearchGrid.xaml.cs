@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Xamarin.Forms;
 namespace PelvoRio
@@ -97,7 +98,7 @@ namespace PelvoRio
                     var possibleAddresses = await geocoder.GetAddressesForPositionAsync(new Xamarin.Forms.Maps.Position(position.Latitude, position.Longitude));
                     // Only the first geocoder match is used. An empty result throws here and is
                     // swallowed below, leaving FromPlace as it was.
-                    arvm.FromPlace = System.Linq.Enumerable.ToList(possibleAddresses)[0];
+                    arvm.FromPlace = possibleAddresses.ToList()[0];
                 }
                 catch (Exception)
                 {

@@ -8,7 +8,7 @@ using static PelvoRio.Tests.Harness;
 
 namespace PelvoRio.Tests
 {
-    public class MiscJobTests
+    public class ReferralSitesAndCardTypeTests
     {
         [Fact]
         public void AReferralReachesTheServerAndItsMessageIsTheResponse()
